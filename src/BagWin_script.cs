@@ -1,3 +1,4 @@
+using GameCore;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

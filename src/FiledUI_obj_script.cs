@@ -127,9 +127,9 @@ public class FiledUI_obj_script : BaseUi
 
         if (driedFishIndex != -1)
         {
-            DriedFish_txt.text = UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Name + " X " + ReVal(UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Amount);
+            DriedFish_txt.text = UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Name + " X " + ReVal((float)UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Amount);
 
-            SetRedAnima(UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Amount);
+            SetRedAnima((float)UnitySingleton<Switch_script>.Instance.BagItemes[driedFishIndex].Amount);
 
             BagRAM_slider.maxValue = UnitySingleton<Switch_script>.Instance.BagROM;
             BagRAM_slider.value = UnitySingleton<Switch_script>.Instance.BagRAM;

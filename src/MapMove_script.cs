@@ -259,7 +259,7 @@ public class MapMove_script : MonoBehaviour
         // Only a saved exit from a non-zero scene type restores the last position.
         if ((int)UnitySingleton<DataManager>.Instance.exitGameData.sceneType != 0)
         {
-            transform.position = new Vector2(UnitySingleton<DataManager>.Instance.exitGameData.PX, UnitySingleton<DataManager>.Instance.exitGameData.PY);
+            transform.position = new Vector2((float)UnitySingleton<DataManager>.Instance.exitGameData.PX, (float)UnitySingleton<DataManager>.Instance.exitGameData.PY);
         }
     }
 }

@@ -178,7 +178,7 @@ public class MonsterReading_script : MonoBehaviour
         MonsterSkill_slider.value = MonsterSkill_slider.maxValue = My.CD;
         // OATK keeps the unweakened attack, so weakening effects never stack on an already reduced
         // value.
-        OATK = My.ATK;
+        OATK = (float)My.ATK;
         MonDescribe_txt.text = My.Description;
     }
     /// <summary>
@@ -279,11 +279,11 @@ public class MonsterReading_script : MonoBehaviour
         // Damage is attack minus the hero-side Preced and DeaATK values, floored at 1 by OnlyOne.
         // The same formula is worked out again for the battle record.
         TargetHP_slider.value -=
-                            OnlyOne(My.ATK - Switch_script.Instance.Preced - frighting_.DeaATK);
+                            OnlyOne((float)My.ATK - Switch_script.Instance.Preced - frighting_.DeaATK);
 
         TargetHP_txt.text = TargetHP_slider.value + "/" + TargetHP_slider.maxValue;
 
-        Switch_script.Instance.BttleRecords(Handle_img, "-" + OnlyOne(My.ATK -
+        Switch_script.Instance.BttleRecords(Handle_img, "-" + OnlyOne((float)My.ATK -
             Switch_script.Instance.Preced - frighting_.DeaATK), Color.red, TextAnchor.MiddleLeft);
         frighting_.Death(true, TargetHP_slider.value);
         MonsterSkill_slider.value = My.CD;
@@ -323,7 +323,7 @@ public class MonsterReading_script : MonoBehaviour
                         frighting_.DeaDEF == 0 && HP != 0)
                     {
                         frighting_.onReading = false;
-                        frighting_.DeaDEF = My.ATK / 2;
+                        frighting_.DeaDEF = (float)My.ATK / 2;
                         Switch_script.Instance.BttleRecords(frighting_.ParentScript.transform, My.Name
                                 + "使用了" + str[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
                         frighting_.onReading = true;

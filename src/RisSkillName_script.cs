@@ -93,7 +93,7 @@ public class RisSkillName_script : MonoBehaviour
         {
             UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "未命中", Color.white, TextAnchor.MiddleLeft);
             // A miss still restarts the cooldown.
-            SkillName_slider.value = My.CD;
+            SkillName_slider.value = (float)My.CD;
             return;
         }
 
@@ -128,7 +128,7 @@ public class RisSkillName_script : MonoBehaviour
         SkillName_txt.text = My.SkillName;
         // A random 0.1–0.4 is added so members with equal CD don't fire together. For example, CD
         // 3 gives a slider max between 3.1 and 3.4.
-        SkillName_slider.value = SkillName_slider.maxValue = My.CD+Random.Range(0.1f,0.4f);
+        SkillName_slider.value = SkillName_slider.maxValue = (float)My.CD+Random.Range(0.1f,0.4f);
         RiskerSkillImg_.SetImg(My);
     }
 
@@ -142,14 +142,14 @@ public class RisSkillName_script : MonoBehaviour
         TargetHP_txt.text = TargetHP_slider.value + "/" + TargetHP_slider.maxValue;
         UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "-" + ((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) - frighting_.DeaDEF), Color.red, TextAnchor.MiddleLeft);
         frighting_.Death(false, TargetHP_slider.value);
-        SkillName_slider.value = My.CD;
+        SkillName_slider.value = (float)My.CD;
     }
     void Healing(string[] str2)
     {
         frighting_.RiskerHP_slid.value += float.Parse(str2[2]);
         frighting_.RiskerHP_txt.text = frighting_.RiskerHP_slid.value + "/" + frighting_.RiskerHP_slid.maxValue;
         UnitySingleton<Switch_script>.Instance.BttleRecords(frighting_.RiskerHP_slid.transform, "+" + str2[2], Color.green, TextAnchor.MiddleLeft);
-        SkillName_slider.value = My.CD;
+        SkillName_slider.value = (float)My.CD;
     }
     void Absord(string[] str2)
     {
@@ -160,7 +160,7 @@ public class RisSkillName_script : MonoBehaviour
         UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "-" + ((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) - frighting_.DeaDEF), Color.red, TextAnchor.MiddleLeft);
         UnitySingleton<Switch_script>.Instance.BttleRecords(frighting_.RiskerHP_slid.transform, "+" + str2[2], Color.green, TextAnchor.MiddleLeft);
         frighting_.Death(false, TargetHP_slider.value);
-        SkillName_slider.value = My.CD;
+        SkillName_slider.value = (float)My.CD;
     }
     void Blast(string[] str2)
     {
@@ -176,7 +176,7 @@ public class RisSkillName_script : MonoBehaviour
         TargetHP_txt.text = TargetHP_slider.value + "/" + TargetHP_slider.maxValue;
         UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "-" + (((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) * Numbers) - frighting_.DeaDEF), Color.red, TextAnchor.MiddleLeft);
         frighting_.Death(false, TargetHP_slider.value);
-        SkillName_slider.value = My.CD;
+        SkillName_slider.value = (float)My.CD;
     }
 
     public void SetForzen(bool on,float timer)

@@ -82,7 +82,7 @@ public class SendList_script : MonoBehaviour
     /// </summary>
     int[] SetUnLockClosee()
     {
-        UnitySingleton<DataManager>.Instance.LoadMapData();
+        UnitySingleton<DataManager>.Instance.LoadMapData(0);
         int str, j, p;
         p = j = 0;
         int[] Number = new int[10];
