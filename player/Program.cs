@@ -22,6 +22,7 @@ public static class Program
         "  focus on|off          application focus\n" +
         "  pause on|off          application pause\n" +
         "  quit                  quit the game\n" +
+        "a path part Name[N] is the Nth (from 0) active child of that name\n" +
         "options: --data DIR (save folder, default ./save), --platform Android";
 
     public static int Main(string[] args)

@@ -34,7 +34,7 @@ public class Risker_obj_script : MonoBehaviour
                     HP_txt.text = HP_slider.value + "/" + HP_slider.maxValue;
                     Switch_script.Instance.BttleRecords(Handle_img, "-" +
                         BleLoss, Color.red, TextAnchor.MiddleLeft);
-                    frighting_.Death(false, HP_slider.value);
+                    frighting_.Death(true, HP_slider.value);
                     BleSpa = 0;
                 }
                 else

@@ -55,9 +55,7 @@ public class SendList_script : MonoBehaviour
                     obj.transform.GetChild(1).gameObject.SetActive(false);
                 }
                 
-                // The label number and FiledName index come from the loop position, not the stage
-                // number.
-                obj.GetComponentInChildren<Text>().text = (i + 1) + "." + UnitySingleton<Switch_script>.Instance.FiledName[(i + 1)];
+                obj.GetComponentInChildren<Text>().text = str[i] + "." + UnitySingleton<Switch_script>.Instance.FiledName[str[i]];
                 obj.GetComponent<Button>().onClick.AddListener(() => {
                     UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
                     // Only the last character of "Point_N" is read, e.g. "Point_3" gives 3.

@@ -79,7 +79,9 @@ public class ShopUi : BaseUi {
                 return;
             }
             UnitySingleton<DataManager>.Instance.userData.packeageData["1"] -= totalPrice;
-            // The indexer throws if inputId is not already in packeageData.
+            // An item never held (ids above 53 are not in a new save) gets its key first, as a
+            // single tap does in ShopGoodsScript.Buying.
+            if (!UnitySingleton<DataManager>.Instance.userData.packeageData.ContainsKey(inputId)) UnitySingleton<DataManager>.Instance.userData.packeageData.Add(inputId, 0);
             UnitySingleton<DataManager>.Instance.userData.packeageData[inputId] += totalCount;
             UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("金币-" + totalPrice);
             //记录
@@ -166,6 +168,8 @@ public class ShopUi : BaseUi {
         UnitySingleton<GameCore.UiManager>.Instance.HideSingleUI(E_UIID.RecordUi);
         string[] exchange = Singleton<CfgController>.Instance.ReadItemCfg(itemId).Exchange.Split(new char[] { ';' });
         this.itemId = itemId;
+        // The exchange buttons add to the item's count, so an item never held gets its key here.
+        if (!UnitySingleton<DataManager>.Instance.userData.packeageData.ContainsKey(itemId)) UnitySingleton<DataManager>.Instance.userData.packeageData.Add(itemId, 0);
         for (int i = 0; i < exchange.Length; i++) {
             int diamond = int.Parse(exchange[i].Split(new char[] { ',' })[0]);
             int count = int.Parse(exchange[i].Split(new char[] { ',' })[1]);

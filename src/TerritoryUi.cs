@@ -264,8 +264,8 @@ public class TerritoryUi : BaseUi
                 }
             }
             // Stored collection time; e.g. 7,300 s elapsed leaves a remainder of 100, so lastTime
-            // becomes nowTime + 100.
-            lastTime = nowTime + (nowTime - lastTime)%getItemDis;
+            // becomes nowTime - 100 and the partial hour keeps counting.
+            lastTime = nowTime - (nowTime - lastTime)%getItemDis;
         }
         PlayerPrefs.SetInt("TerritoryGetTime", lastTime);
     }

@@ -65,14 +65,34 @@ namespace UnityEngine
             Step((int)Math.Round(seconds / World.FrameTime));
         }
 
+        /// <summary>GameObject.Find; one part may be "Name[N]", the Nth (from 0) active child of that name, e.g. Content/ItemEneity(Clone)[2]/LeftBtn.</summary>
         public static GameObject Find(string path)
         {
-            return GameObject.Find(path);
+            int open = path.IndexOf('[');
+            if (open < 0)
+            {
+                return GameObject.Find(path);
+            }
+            int close = path.IndexOf(']', open);
+            int slash = path.LastIndexOf('/', open);
+            GameObject parent = GameObject.Find(path.Substring(0, slash));
+            string name = path.Substring(slash + 1, open - slash - 1);
+            int n = int.Parse(path.Substring(open + 1, close - open - 1));
+            string rest = path.Substring(close + 1).TrimStart('/');
+            foreach (Transform child in parent == null ? new List<Transform>() : parent.transform.children)
+            {
+                if (child.name == name && child.gameObject.activeSelf && !child.destroyed && n-- == 0)
+                {
+                    Transform t = rest.Length == 0 ? child : child.Find(rest);
+                    return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+                }
+            }
+            return null;
         }
 
         private static GameObject Target(string path)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = Find(path);
             if (go == null)
             {
                 throw new InvalidOperationException(World.Find(path, true) != null ? "object is inactive: " + path : "no object: " + path);
@@ -147,12 +167,15 @@ namespace UnityEngine
             Step();
         }
 
-        /// <summary>Mouse down where the mouse is, a move by (dx, dy), mouse up: three frames; the mouse stays there.</summary>
+        /// <summary>Mouse down where the mouse is, a move by (dx, dy) in ten steps of a frame each (as a finger moves), mouse up; the mouse stays there.</summary>
         public static void Drag(float dx, float dy)
         {
             Mouse(EventType.MouseDown);
-            Input.mousePosition = Input.mousePosition + new Vector3(dx, dy, 0);
-            Mouse(EventType.MouseDrag);
+            for (int i = 0; i < 10; i++)
+            {
+                Input.mousePosition = Input.mousePosition + new Vector3(dx / 10, dy / 10, 0);
+                Mouse(EventType.MouseDrag);
+            }
             Mouse(EventType.MouseUp);
         }
 
@@ -183,9 +206,11 @@ namespace UnityEngine
             Step();
         }
 
+        /// <summary>As the player quits: OnApplicationQuit, then every object is destroyed (OnDisable, OnDestroy).</summary>
         public static void Quit()
         {
             World.Broadcast("OnApplicationQuit");
+            World.DestroyAll();
         }
 
         public static void Focus(bool focus)

@@ -28,11 +28,17 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject root in roots)
+            // An OnDestroy may make a new root (e.g. SlideQuests reaching a destroyed singleton),
+            // which is destroyed too.
+            while (roots.Count > 0)
             {
-                MarkDestroyed(root);
+                List<GameObject> all = new List<GameObject>(roots);
+                roots.Clear();
+                foreach (GameObject root in all)
+                {
+                    MarkDestroyed(root);
+                }
             }
-            roots.Clear();
             time = 0;
             levelStart = 0;
             frame = 0;
@@ -352,12 +358,20 @@ namespace UnityEngine
         {
             frame++;
             time = frame * (double)FrameTime;
-            foreach (MonoBehaviour mb in Behaviours())
+            // Scripts made by a Start (e.g. the map tiles MapIns_script builds) start in the same
+            // frame, before the physics step, as in Unity.
+            bool starting = true;
+            while (starting)
             {
-                if (Live(mb) && !mb.started)
+                starting = false;
+                foreach (MonoBehaviour mb in Behaviours())
                 {
-                    mb.started = true;
-                    Send(mb, "Start");
+                    if (Live(mb) && !mb.started)
+                    {
+                        mb.started = true;
+                        starting = true;
+                        Send(mb, "Start");
+                    }
                 }
             }
             SendAll("FixedUpdate", true);
@@ -720,6 +734,16 @@ namespace UnityEngine
             else
             {
                 obj.destroyed = true;
+            }
+        }
+
+        /// <summary>Destroys every root, the last made first, kept ones included (the player quits).</summary>
+        internal static void DestroyAll()
+        {
+            List<GameObject> all = new List<GameObject>(roots);
+            for (int i = all.Count - 1; i >= 0; i--)
+            {
+                DestroyNow(all[i]);
             }
         }
 

@@ -1,0 +1,136 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+    /// <summary>Starts from a save with the harbour (114) and one adventurer, and sets out into the given area.</summary>
+    void ToField(string risker, int close = 1)
+    {
+        UserData data = new UserData { level = 2, Close = close };
+        for (int i = 1; i <= 53; i++)
+        {
+            data.packeageData.Add(i.ToString(), 0);
+        }
+        data.packeageData["4"] = 10;
+        data.buildData.Add("114");
+        data.armyData.Add(risker, 1);
+        Directory.CreateDirectory(DataPath);
+        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(data));
+        StartGame();
+        Host.Click("MainUi(Clone)/Top/GotoLeft");
+        Host.Wait(2);
+        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
+        }
+        Host.Click("ExpeditionUi(Clone)/Left/expeditionBtn");
+        Host.Wait(8);
+        if (close == 1)
+        {
+            // Area 1 opens with the first story page.
+            Host.Click("StoryLine_obj(Clone)/Script_img/Next_btn");
+            Host.Wait(1);
+        }
+    }
+
+    [Fact]
+    public void RoomFightsAreWonLootTakenAndRoomSavedClearedAfterItsLastMonster()
+    {
+        Random.InitState(1);
+        ToField("2");
+        Host.Key(KeyCode.D);
+        Host.Wait(1);
+        Assert.Equal("大海盗带着手下拦住了去路", TextOf("FrigorLeave/Envi_txt"));
+        Host.Click("FrigorLeave/Fright_btn");
+        Assert.Equal("海盗喽啰", TextOf("Frighting/Monster/MonsterName_txt"));
+        Host.Wait(20);
+        Host.Click("FallingView/Viewport/Content/Item_btn(Clone)");
+        Host.Click("FallingView/Viewport/Content/Item_btn(Clone)");
+        Assert.Null(Host.Find("FallingView/Viewport/Content/Item_btn(Clone)"));
+        Assert.Equal(new[] { "4", "3", "7" }, Switch_script.Instance.BagItemes.Select(i => i.Id));
+        Assert.Equal(4, Switch_script.Instance.BagRAM);
+        Assert.False(File.Exists(Path.Combine(DataPath, "UserPointData.json")));
+
+        // The room's second monster waits behind the prepare panel.
+        Host.Click("WinResult/ReFiled_btn");
+        Assert.Equal("大海盗第(1)层", TextOf("FrigorLeave/MonNumber_txt"));
+        Host.Click("FrigorLeave/Fright_btn");
+        Assert.Equal("大海盗", TextOf("Frighting/Monster/MonsterName_txt"));
+        Host.Wait(20);
+        Assert.Equal("鱼X1", TextOf("FallingView/Viewport/Content/Item_btn(Clone)/Text"));
+        Assert.Contains("10.50", File.ReadAllText(Path.Combine(DataPath, "UserPointData.json")));
+        Host.Click("WinResult/ReFiled_btn");
+        Assert.Null(Host.Find("TataGaiView(Clone)"));
+        Assert.True(Host.Find("Map_objs/BigPirates_obj(Clone)").GetComponent<Room_script>().IsPass);
+    }
+
+    [Fact]
+    public void RandomEncounterIsWonAndHeldLootMovesIntoBag()
+    {
+        Random.InitState(102);
+        ToField("2");
+        Host.Key(KeyCode.W);
+        Host.Wait(1.5f);
+        Assert.Null(Host.Find("TataGaiView(Clone)/FrigorLeave"));
+        Assert.NotNull(Host.Find("TataGaiView(Clone)/Frighting"));
+        Host.Wait(20);
+
+        // Two dried fish put back from the bag, then a hold on the loot's fish repeats until both are back.
+        Host.Click("BagsView/Viewport/Content/Item_btn(Clone)");
+        Host.Click("BagsView/Viewport/Content/Item_btn(Clone)");
+        Assert.Equal("鱼干X2", TextOf("FallingView/Viewport/Content/Item_btn(Clone)[2]/Text"));
+        Host.PointerDown("FallingView/Viewport/Content/Item_btn(Clone)[2]");
+        Host.Wait(1);
+        Assert.Null(Host.Find("FallingView/Viewport/Content/Item_btn(Clone)[2]"));
+        Host.Click("FallingView/Viewport/Content/Item_btn(Clone)");
+        Host.Click("FallingView/Viewport/Content/Item_btn(Clone)");
+        Assert.Null(Host.Find("FallingView/Viewport/Content/Item_btn(Clone)"));
+        Assert.Equal(new[] { "4", "3", "7" }, Switch_script.Instance.BagItemes.Select(i => i.Id));
+        Assert.Equal(4, Switch_script.Instance.BagRAM);
+        Host.Click("WinResult/ReFiled_btn");
+        Assert.Null(Host.Find("TataGaiView(Clone)"));
+        Assert.False(Switch_script.Instance.IsFrithg);
+        Assert.False(File.Exists(Path.Combine(DataPath, "UserPointData.json")));
+    }
+
+    [Fact]
+    public void LostFightCostsTheBagAndTheFallenAdventurerAndGoesHome()
+    {
+        Random.InitState(1);
+        ToField("1", 2);
+        Host.Key(KeyCode.W);
+        Host.Wait(1);
+        Assert.Equal("怨灵之地", TextOf("FrigorLeave/MonNumber_txt"));
+        Host.Click("FrigorLeave/Fright_btn");
+        Host.Wait(40);
+
+        Assert.Null(Host.Find("TataGaiView(Clone)/WinResult"));
+        Assert.Contains("<color=red>冒险者,</color>在某片海域消失了", TextOf("DefeatResult/Defeat_txt"));
+        Assert.Equal(new[] { "1" }, User.DeathRis);
+        Assert.Equal(0, User.armyData["1"]);
+        Host.Click("DefeatResult/ReScenes_btn");
+        Host.Wait(5);
+        Assert.NotNull(Host.Find("MainUi(Clone)"));
+        Assert.Contains("你失去了副本背包里的所有物品", TextOf("RecordUi(Clone)/RecordText"));
+        Assert.Equal(7, Count("4"));
+        Assert.Empty(Switch_script.Instance.BagItemes);
+    }
+
+    [Fact]
+    public void PartyBleedingToDeathLosesTheFight()
+    {
+        // With these rolls the monster's first hit leaves the party at 10 HP and bleeding 5, and the bleed ends it.
+        Random.InitState(0);
+        ToField("2", 4);
+        Host.Key(KeyCode.W);
+        Host.Wait(1);
+        Host.Click("FrigorLeave/Fright_btn");
+        Host.Wait(15);
+        Assert.Null(Host.Find("TataGaiView(Clone)/WinResult"));
+        Assert.NotNull(Host.Find("TataGaiView(Clone)/DefeatResult"));
+        Assert.False(File.Exists(Path.Combine(DataPath, "UserPointData.json")));
+    }
+}
