@@ -1,34 +1,51 @@
+using UnityEngine;
+
 /// <summary>
-/// Music and sound effects. No clips are loaded, so this keeps only what would be playing and the
-/// two volumes.
+/// Music and sound effects, each on its own AudioSource. Clips are loaded from Resources/Audio by
+/// name.
 /// </summary>
 public class AudioManager : UnitySingleton<AudioManager>
 {
-    /// <summary>
-    /// The area music playing; "" is none.
-    /// </summary>
-    public string MapMusic { get; private set; } = "";
-    public float MusicVolume { get; private set; } = 0.3f;
-    public float EffectVolume { get; private set; } = 0.5f;
+    public AudioSource musicSource;
+    public AudioSource effectSource;
+
+    void Awake()
+    {
+        musicSource = gameObject.AddComponent<AudioSource>();
+        musicSource.loop = true;
+        musicSource.volume = 0.3f;
+        effectSource = gameObject.AddComponent<AudioSource>();
+        effectSource.volume = 0.5f;
+    }
 
     public void PlayEffectMusic(string name)
     {
+        effectSource.PlayOneShot(Resources.Load<AudioClip>("Audio/" + name));
     }
 
+    /// <summary>
+    /// "" stops the music.
+    /// </summary>
     public void PlayMapMusic(string name)
     {
-        MapMusic = name;
+        if (name == "")
+        {
+            musicSource.Stop();
+            return;
+        }
+        musicSource.clip = Resources.Load<AudioClip>("Audio/" + name);
+        musicSource.Play();
     }
 
     public void SetVoliceValue(bool isMusic, float value)
     {
         if (isMusic)
         {
-            MusicVolume = value;
+            musicSource.volume = value;
         }
         else
         {
-            EffectVolume = value;
+            effectSource.volume = value;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,30 +7,23 @@ public class StoryTests : GameTest
     private const string Places = "TataGaiView(Clone)/";
 
     /// <summary>
-    /// A save with the expedition page (building 114), gold, fish and a knight; three fish and the
-    /// knight set out into area 1.
+    /// A save at level, at story step 1, with the expedition page (building 114), gold, fish, a knight
+    /// and the fallen adventurers; three fish and the knight set out into area 1.
     /// </summary>
-    private void SetOut(UserData save)
+    private void SetOutAtLevel(int level, params string[] fallen)
     {
-        save.buildData.Add("114");
-        for (int i = 1; i <= 53; i++)
+        StartWith(u =>
         {
-            save.packeageData[i.ToString()] = 0;
-        }
-        save.packeageData["1"] = 500;
-        save.packeageData["4"] = 10;
-        save.armyData["5"] = 1;
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(save));
-        StartGame();
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
-        for (int i = 0; i < 3; i++)
-        {
-            Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
-        }
-        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
-        Host.Click("Left/expeditionBtn");
-        Host.Wait(5);
+            u.level = level;
+            u.Section = 1;
+            u.DeathRis.AddRange(fallen);
+            u.buildData.Add("114");
+            u.packeageData["1"] = 500;
+            u.packeageData["2"] = 0;
+            u.packeageData["4"] = 10;
+            u.armyData["5"] = 1;
+        });
+        SetOut(3, 5);
     }
 
     /// <summary>Sets the player on a cell, as a move there would, and lets the triggers run.</summary>
@@ -45,7 +37,7 @@ public class StoryTests : GameTest
     public void StoryDialogAdvancesTheStoryAndTheChapterEndReloadsIntoTheNextArea()
     {
         Random.InitState(1);
-        SetOut(new UserData { Section = 1 });
+        SetOutAtLevel(0);
         Assert.Equal("海盗来袭", TextOf("StoryLine_obj(Clone)/Script_img/Title_txt"));
         Assert.Contains("( 0.5 , 0 )", TextOf("StoryLine_obj(Clone)/Script_img/Script_txt"));
         Assert.Equal(2, User.Section);
@@ -72,7 +64,7 @@ public class StoryTests : GameTest
     [Fact]
     public void CourierTaskFromTheGrassIsTakenListedAndPaidOnDelivery()
     {
-        SetOut(new UserData { level = 3, Section = 1 });
+        SetOutAtLevel(3);
         // A random encounter in the grass offers the drifting bottle on a roll above 8.
         Random.InitState(4);
         Object.FindObjectOfType<Debris_script>().TataGai();
@@ -100,7 +92,7 @@ public class StoryTests : GameTest
     public void CollectTaskAtTheScientistIsPaidOnlyWithTheStonesAndNotOfferedTwice()
     {
         Random.InitState(3);
-        SetOut(new UserData { level = 3, Section = 1 });
+        SetOutAtLevel(3);
         User.packeageData["6"] = 4;
         PlaceAt(1.5f, 1);
         Assert.Equal("科学家的研究", TextOf("SlideQuests_img/TaskName"));
@@ -124,14 +116,14 @@ public class StoryTests : GameTest
     [Fact]
     public void TaskListTogglesSetMusicAndEffectVolumes()
     {
-        SetOut(new UserData { level = 3, Section = 1 });
+        SetOutAtLevel(3);
         Host.Click(Field + "Top/Tasks_btn");
         Host.Click("FiledTask/Bgm_tog");
         Host.Click("FiledTask/Effect_tog");
-        Assert.Equal((0f, 0f), (AudioManager.Instance.MusicVolume, AudioManager.Instance.EffectVolume));
+        Assert.Equal((0f, 0f), (AudioManager.Instance.musicSource.volume, AudioManager.Instance.effectSource.volume));
         Assert.Equal("音乐：关", TextOf("FiledTask/Bgm_tog/Text"));
         Host.Click("FiledTask/Bgm_tog");
-        Assert.Equal(0.3f, AudioManager.Instance.MusicVolume);
+        Assert.Equal(0.3f, AudioManager.Instance.musicSource.volume);
         Assert.Equal("音乐：开", TextOf("FiledTask/Bgm_tog/Text"));
     }
 
@@ -139,7 +131,7 @@ public class StoryTests : GameTest
     public void DungeonShopSellsItemsAdventurersAndTalentsAtDoubleForGoldOnce()
     {
         Random.InitState(4);
-        SetOut(new UserData { level = 3, Section = 1 });
+        SetOutAtLevel(3);
         PlaceAt(-2.5f, 0);
         Assert.Equal("副本商店", TextOf(Places + "FrigorLeave/MonNumber_txt"));
         Host.Click(Places + "FrigorLeave/Fright_btn");
@@ -170,7 +162,7 @@ public class StoryTests : GameTest
     public void CavesEntryNeedsATorch()
     {
         Random.InitState(5);
-        SetOut(new UserData { level = 3, Section = 1 });
+        SetOutAtLevel(3);
         PlaceAt(-1.5f, 2);
         Assert.Equal("进入需要火把!", TextOf(Field + "ResAccess/Contents_txt"));
         Host.Click(Field + "ResAccess/Enter_btn");
@@ -190,7 +182,7 @@ public class StoryTests : GameTest
     public void CemeteryRevivesOneFallenAdventurerForGoldAndBuriesAnother()
     {
         Random.InitState(6);
-        SetOut(new UserData { level = 3, Section = 1, DeathRis = { "1", "2" } });
+        SetOutAtLevel(3, "1", "2");
         User.armyData["1"] = 0;
         User.armyData["2"] = 0;
         PlaceAt(-2.5f, 1);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's built-in components and assets: renderers, 2D colliders, Camera, Animator, Sprite, TextAsset, AudioClip.
+// Stand-in for Unity's built-in components and assets: renderers, 2D colliders, Camera, Animator, AudioSource, Sprite, TextAsset, AudioClip.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,6 +98,29 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+    }
+
+    /// <summary>Plays nothing (there is no sound device): keeps the clip, volume and whether it plays.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public bool loop;
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = clip != null;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+        }
     }
 
     public class TextAsset : Object
