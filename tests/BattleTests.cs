@@ -8,26 +8,15 @@ public class BattleTests : GameTest
     /// <summary>Starts from a save with the harbour (114) and one adventurer, and sets out into the given area.</summary>
     void ToField(string risker, int close = 1)
     {
-        UserData data = new UserData { level = 2, Close = close };
-        for (int i = 1; i <= 53; i++)
+        StartWith(u =>
         {
-            data.packeageData.Add(i.ToString(), 0);
-        }
-        data.packeageData["4"] = 10;
-        data.buildData.Add("114");
-        data.armyData.Add(risker, 1);
-        Directory.CreateDirectory(DataPath);
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(data));
-        StartGame();
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(2);
-        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
-        for (int i = 0; i < 3; i++)
-        {
-            Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
-        }
-        Host.Click("ExpeditionUi(Clone)/Left/expeditionBtn");
-        Host.Wait(8);
+            u.Close = close;
+            u.buildData.Add("114");
+            u.packeageData["2"] = 0;
+            u.packeageData["4"] = 10;
+            u.armyData.Add(risker, 1);
+        });
+        SetOut(3, 8);
         if (close == 1)
         {
             // Area 1 opens with the first story page.

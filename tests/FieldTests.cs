@@ -4,30 +4,27 @@ using Xunit;
 
 public class FieldTests : GameTest
 {
-    /// <summary>A save with the expedition page (building 114), ten dried fish and two adventurers, in area close.</summary>
-    private void OpenExpedition(int close = 1)
+    /// <summary>Starts on a save with the expedition page (building 114), ten dried fish and two adventurers, in area close.</summary>
+    private void StartInArea(int close = 1)
     {
-        UserData save = new UserData { level = 6, Section = 1, TipsLevel = 6, Close = close };
-        save.buildData.Add("114");
-        save.packeageData.Add("4", 10);
-        save.armyData.Add("1", 2);
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(save));
-        StartGame();
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
+        StartWith(u =>
+        {
+            u.level = 6;
+            u.Section = 1;
+            u.TipsLevel = 6;
+            u.Close = close;
+            u.buildData.Add("114");
+            u.packeageData["2"] = 0;
+            u.packeageData["4"] = 10;
+            u.armyData.Add("1", 2);
+        });
     }
 
-    /// <summary>Packs fish and one adventurer and sets out to FieldScene.</summary>
-    private void SetOut(int fish, int close = 1)
+    /// <summary>Starts in area close, packs fish and one adventurer and sets out to FieldScene.</summary>
+    private void StartAndSetOut(int fish, int close = 1)
     {
-        OpenExpedition(close);
-        for (int i = 0; i < fish; i++)
-        {
-            Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
-        }
-        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
-        Host.Click("Left/expeditionBtn");
-        Host.Wait(3);
+        StartInArea(close);
+        SetOut(fish, 3);
     }
 
     private static void Move(KeyCode key)
@@ -44,6 +41,7 @@ public class FieldTests : GameTest
     [Fact]
     public void ExpeditionPicksTeamWithinBoatAndSetsOutThroughLoading()
     {
+        StartInArea();
         OpenExpedition();
         Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
         Host.Click("Left/expeditionBtn");
@@ -70,7 +68,7 @@ public class FieldTests : GameTest
     public void WalkRevealsFogCrossesPortalsAndComesHomeWithTheHaul()
     {
         Random.InitState(3);
-        SetOut(8);
+        StartAndSetOut(8);
         Assert.Equal("本图探索：30.00%", TextOf("FiledUI_obj(Clone)/Top/FiledExplore_txt"));
 
         // A second key before the arrow animation ends is ignored.
@@ -112,7 +110,7 @@ public class FieldTests : GameTest
     {
         // Only area 2 seen so far: its one button is area 2's.
         Random.InitState(3);
-        SetOut(3, 2);
+        StartAndSetOut(3, 2);
         Move(KeyCode.D);
         Move(KeyCode.D);
         Assert.Equal("2.骷髅岛", TextOf("SendList/View/Viewport/Content/Point_2/Text"));
@@ -125,7 +123,7 @@ public class FieldTests : GameTest
     [Fact]
     public void FogCanHideAMonsterThatStopsTheWalk()
     {
-        SetOut(3);
+        StartAndSetOut(3);
         Random.InitState(35);
         Move(KeyCode.S);
         Assert.True(Switch_script.Instance.IsFrithg);
@@ -137,7 +135,7 @@ public class FieldTests : GameTest
     [Fact]
     public void FieldBagListsItemsShowsTheirTextAndCloses()
     {
-        SetOut(3);
+        StartAndSetOut(3);
         Host.Click("FiledUI_obj(Clone)/Top/Bag_btn");
         Assert.Equal("鱼干X3", TextOf("BagWin/BagView/Viewport/Content/BagItem_obj(Clone)/Get_btn/Item_txt"));
         Move(KeyCode.S);
@@ -156,7 +154,7 @@ public class FieldTests : GameTest
     public void CameraFollowsPansOnDragZoomsWithinLimitsAndTapsMove()
     {
         Random.InitState(3);
-        SetOut(3);
+        StartAndSetOut(3);
         Transform camera = Host.Find("Main Camera").transform;
         Move(KeyCode.S);
         Assert.Equal(-1, camera.position.y, 2);
@@ -189,7 +187,7 @@ public class FieldTests : GameTest
     public void Area7RainsOnATranslucentBackground()
     {
         Random.InitState(3);
-        SetOut(3, 7);
+        StartAndSetOut(3, 7);
         Assert.Equal("7.风暴云海", TextOf("FiledUI_obj(Clone)/Top/FiledName_txt"));
         Assert.NotNull(Host.Find("Rain_obj(Clone)"));
         Assert.Null(Host.Find("Clound_obj(Clone)"));

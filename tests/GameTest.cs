@@ -31,6 +31,40 @@ public abstract class GameTest : IDisposable
         Host.Wait(seconds);
     }
 
+    /// <summary>Writes a new player's save (as DataManager seeds it) changed by edit, then starts.</summary>
+    protected void StartWith(Action<UserData> edit)
+    {
+        UserData data = new UserData { level = 2 };
+        for (int i = 1; i <= 53; i++)
+        {
+            data.packeageData[i.ToString()] = 0;
+        }
+        data.packeageData["2"] = 20;
+        edit(data);
+        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(data));
+        StartGame();
+    }
+
+    /// <summary>Goes from the main screen to the expedition page.</summary>
+    protected static void OpenExpedition()
+    {
+        Host.Click("MainUi(Clone)/Top/GotoLeft");
+        Host.Wait(1);
+    }
+
+    /// <summary>Packs fish and the adventurer of row 1 on the expedition page, sets out and waits seconds.</summary>
+    protected static void SetOut(int fish, float seconds)
+    {
+        OpenExpedition();
+        for (int i = 0; i < fish; i++)
+        {
+            Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
+        }
+        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
+        Host.Click("Left/expeditionBtn");
+        Host.Wait(seconds);
+    }
+
     protected UserData User
     {
         get { return DataManager.Instance.userData; }

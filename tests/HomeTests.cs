@@ -1,25 +1,9 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 2 to 6: alchemy, build, craft, shop and the diamond shop, from the main screen.</summary>
 public class HomeTests : GameTest
 {
-    /// <summary>Starts on a new player's save (as DataManager seeds it) changed by edit.</summary>
-    private void StartWith(Action<UserData> edit)
-    {
-        UserData data = new UserData { level = 2 };
-        for (int i = 1; i <= 53; i++)
-        {
-            data.packeageData[i.ToString()] = 0;
-        }
-        data.packeageData["2"] = 20;
-        edit(data);
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(data));
-        StartGame();
-    }
-
     private static string Tips()
     {
         Host.Wait(0.2f);

@@ -1,25 +1,9 @@
 using System;
-using System.IO;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
 public class ManorTests : GameTest
 {
-    /// <summary>Writes a first-run save as DataManager seeds it, changed by edit, then starts.</summary>
-    private void StartWith(Action<UserData> edit)
-    {
-        UserData data = new UserData { level = 2 };
-        for (int i = 1; i <= 53; i++)
-        {
-            data.packeageData.Add(i.ToString(), 0);
-        }
-        data.packeageData["2"] = 20;
-        edit(data);
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), JsonMapper.ToJson(data));
-        StartGame();
-    }
-
     private const string FisherAdd = "WorkerContent/SelectCountItem(Clone)[0]/Select/AddBtn";
 
     private static void OpenManor()
@@ -126,8 +110,7 @@ public class ManorTests : GameTest
     public void OwnedTalentTextShowsInInfo()
     {
         StartWith(d => { d.buildData.Add("114"); d.talentList.Add("1"); d.talentList.Add("3"); });
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
+        OpenExpedition();
         Host.Click("Left/talentBtn");
         Host.Wait(1);
         Assert.Equal("灵巧", TextOf("TalentContent/TalentEneity(Clone)[0]/Text"));

@@ -32,14 +32,6 @@ public class SaveTests : GameTest
         Restart();
     }
 
-    private void SetOut()
-    {
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
-        Host.Click("ExpeditionUi(Clone)/Left/expeditionBtn");
-        Host.Wait(10);
-    }
-
     private ExitGameData ExitSave()
     {
         return JsonMapper.ToObject<ExitGameData>(File.ReadAllText(Path.Combine(DataPath, "ExitGameData.json")));
@@ -49,7 +41,7 @@ public class SaveTests : GameTest
     public void FieldRunInterruptedByQuitResumesAndAFinishedOneDoesNot()
     {
         StartWithTeam();
-        SetOut();
+        SetOut(0, 10);
         Host.Key(KeyCode.S);
         Host.Wait(2);
 
@@ -82,8 +74,7 @@ public class SaveTests : GameTest
     public void TerritoryRunResumesInTerritoryScene()
     {
         StartWithTeam();
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
+        OpenExpedition();
         Host.Click("ExpeditionUi(Clone)/Top/GotoLeft");
         Host.Wait(1);
         Host.Click("TerritoryUi(Clone)/PatrolBtn");
@@ -103,15 +94,14 @@ public class SaveTests : GameTest
     {
         UnityEngine.Random.InitState(1);
         StartWithTeam(9);
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
+        OpenExpedition();
         Host.Click("ExpeditionUi(Clone)/Left/expeditionBtn");
         Assert.NotNull(Host.Find("KeepAboveUIRoot/LoadingUi(Clone)"));
         Restart();
         Assert.Equal(SceneType.Null, DataManager.Instance.exitGameData.sceneType);
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
 
-        SetOut();
+        SetOut(0, 10);
         Host.Key(KeyCode.W);
         Host.Wait(1);
         Host.Click("TataGaiView(Clone)/FrigorLeave/Fright_btn");

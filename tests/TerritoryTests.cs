@@ -9,18 +9,18 @@ public class TerritoryTests : GameTest
     /// <summary>A save with the expedition page (building 114, level 4), three adventurers and a warrior.</summary>
     private void OpenTerritory(Dictionary<string, int> terrItems)
     {
-        UserData save = new UserData { level = 4, Section = 1, TipsLevel = 6, TerrItems = terrItems };
-        save.buildData.Add("114");
-        for (int i = 1; i <= 53; i++)
+        StartWith(u =>
         {
-            save.packeageData.Add(i.ToString(), 0);
-        }
-        save.armyData.Add("1", 3);
-        save.armyData.Add("2", 1);
-        File.WriteAllText(Path.Combine(DataPath, "UserData.json"), LitJson.JsonMapper.ToJson(save));
-        StartGame();
-        Host.Click("MainUi(Clone)/Top/GotoLeft");
-        Host.Wait(1);
+            u.level = 4;
+            u.Section = 1;
+            u.TipsLevel = 6;
+            u.TerrItems = terrItems;
+            u.buildData.Add("114");
+            u.packeageData["2"] = 0;
+            u.armyData.Add("1", 3);
+            u.armyData.Add("2", 1);
+        });
+        OpenExpedition();
         Host.Click("ExpeditionUi(Clone)/Top/GotoLeft");
         Host.Wait(1);
     }
