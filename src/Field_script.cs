@@ -67,6 +67,9 @@ public class Field_script : MonoBehaviour
                     // The area is saved before reload so the reloaded scene builds the new area.
                     UnitySingleton<DataManager>.Instance.userData.Close = close;
                     UnitySingleton<DataManager>.Instance.SaveUserData();
+                    // sceneType is reset before the reload, as the send list does, so the new area
+                    // starts at its start cell rather than at a position saved on a focus loss.
+                    UnitySingleton<DataManager>.Instance.exitGameData.sceneType = SceneType.Null;
                     UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
                     Singleton<SceneController>.Instance.LoadSceneAsync(scene.name);
                 }

@@ -106,6 +106,20 @@ public class FieldTests : GameTest
     }
 
     [Fact]
+    public void PortalAfterFocusLossStartsTheNextAreaAtItsStartCell()
+    {
+        Random.InitState(3);
+        StartAndSetOut(8);
+        Move(KeyCode.S);
+        Host.Focus(false);
+        Move(KeyCode.D);
+        Move(KeyCode.D);
+        Host.Wait(2);
+        Assert.Equal("2.骷髅岛", TextOf("FiledUI_obj(Clone)/Top/FiledName_txt"));
+        Assert.Equal(new Vector3(-0.5f, 0.5f, 0), PlayerAt());
+    }
+
+    [Fact]
     public void SendListNamesEachAreaByItsNumberAndCloses()
     {
         // Only area 2 seen so far: its one button is area 2's.
