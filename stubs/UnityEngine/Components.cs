@@ -92,10 +92,6 @@ namespace UnityEngine
     {
     }
 
-    public class Texture2D : Object
-    {
-    }
-
     public class AudioClip : Object
     {
     }

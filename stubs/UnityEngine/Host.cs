@@ -33,6 +33,7 @@ namespace UnityEngine
             World.Clear();
             Resources.Clear();
             Exceptions.Clear();
+            pressed = null;
             QuitRequested = false;
             Application.persistentDataPath = Path.GetFullPath(dataPath);
             Application.platform = platform;
@@ -139,17 +140,25 @@ namespace UnityEngine
             Step();
         }
 
+        private static GameObject pressed;
+
         public static void PointerDown(string path)
         {
             GameObject go = Target(path);
+            pressed = go;
             Pointer<IPointerDownHandler>(go, h => h.OnPointerDown(new PointerEventData { pointerPress = go }));
             Step();
         }
 
+        /// <summary>As in Unity, the up goes to the object pressed, and to none if it is gone.</summary>
         public static void PointerUp(string path)
         {
-            GameObject go = Target(path);
-            Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(new PointerEventData { pointerPress = go }));
+            GameObject go = pressed is null ? Target(path) : pressed;
+            pressed = null;
+            if (go != null)
+            {
+                Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(new PointerEventData { pointerPress = go }));
+            }
             Step();
         }
 

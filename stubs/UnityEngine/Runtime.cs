@@ -235,12 +235,5 @@ namespace UnityEngine
         {
             get { return done; }
         }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0.9f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
