@@ -17,10 +17,7 @@ public class FallingView_script : MonoBehaviour
     {
         if (isClear)
         {
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                Destroy(transform.GetChild(i).gameObject);
-            }
+            GameTool.RemoveAllChild(transform);
         }
     }
     /// <summary>

@@ -77,7 +77,6 @@ public class ManorTests : GameTest
         Host.Quit();
 
         Host.Reset(DataPath);
-        Host.SceneBuilder = Scenes.Build;
         int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         PlayerPrefs.SetInt("OffLineTime", now - 1800);
         StartGame();

@@ -13,7 +13,6 @@ public class SaveTests : GameTest
     {
         Host.Quit();
         Host.Reset(DataPath, platform);
-        Host.SceneBuilder = Scenes.Build;
         StartGame();
     }
 
@@ -52,7 +51,6 @@ public class SaveTests : GameTest
         int fish = (int)exit.Bagitemes.Single(b => b.Id == "4").Amount;
 
         Host.Reset(DataPath);
-        Host.SceneBuilder = Scenes.Build;
         StartGame();
         Assert.Equal("FieldScene", SceneManager.GetActiveScene().name);
         Assert.Equal(new Vector3(-0.5f, -1, 0), Host.Find("Map_objs/Player_obj(Clone)").transform.position);
@@ -130,7 +128,6 @@ public class SaveTests : GameTest
 
         Host.Quit();
         Host.Reset(DataPath);
-        Host.SceneBuilder = Scenes.Build;
         // An hour away: 200 cycles of the fisher (one fish each 18 s).
         PlayerPrefs.SetInt("OffLineTime", PlayerPrefs.GetInt("OffLineTime") - 3600);
         int fish = Count("3");

@@ -96,22 +96,19 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays nothing (there is no sound device): keeps the clip, volume and whether it plays.</summary>
+    /// <summary>Plays nothing (there is no sound device): keeps the clip and volume.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip oneShot)

@@ -82,15 +82,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        private float min;
         private float max = 1f;
         private float current;
-
-        public float minValue
-        {
-            get { return min; }
-            set { min = value; this.value = current; }
-        }
 
         public float maxValue
         {
@@ -98,11 +91,11 @@ namespace UnityEngine.UI
             set { max = value; this.value = current; }
         }
 
-        /// <summary>Clamped to minValue..maxValue.</summary>
+        /// <summary>Clamped to 0..maxValue.</summary>
         public float value
         {
             get { return current; }
-            set { current = value < min ? min : value > max ? max : value; }
+            set { current = value < 0 ? 0 : value > max ? max : value; }
         }
     }
 
