@@ -28,6 +28,8 @@ public class GameStart : MonoBehaviour
         // DataManager reads the save in its Awake; the config then reads PotionID from it.
         _ = UnitySingleton<DataManager>.Instance;
         Singleton<CfgController>.Instance.LoadAllCfg();
+        // SlideQuests loads the saved tasks in its Start, before a resumed run first asks for them.
+        _ = UnitySingleton<SlideQuests>.Instance;
         // Kept across scenes now, because its Start may leave this scene at once to resume a run.
         _ = UnitySingleton<Switch_script>.Instance;
         // Nothing references JPushManager; AdsController loads its ad in Start, before the diamond
@@ -40,12 +42,19 @@ public class GameStart : MonoBehaviour
         // this scene first.
         UiManager.Instance.ShowUI(E_UIID.StartUi);
         UiManager.Instance.ShowUI(E_UIID.LogoUi);
-        CoroutineController.Instance.StartCoroutine(HideLogo());
+        CoroutineController.Instance.StartCoroutine(Hide(E_UIID.LogoUi, logoTime));
+        // A resume leaves this scene before StartUi shows the record log, so the log starts now to
+        // hear the haul line of GoHome, and is hidden a frame later, as a set-out hides it.
+        if (DataManager.Instance.exitGameData.sceneType != SceneType.Null)
+        {
+            UiManager.Instance.ShowUI(E_UIID.RecordUi);
+            CoroutineController.Instance.StartCoroutine(Hide(E_UIID.RecordUi, 0));
+        }
     }
 
-    private static IEnumerator HideLogo()
+    private static IEnumerator Hide(E_UIID uiId, float time)
     {
-        yield return new WaitForSeconds(logoTime);
-        UiManager.Instance.HideSingleUI(E_UIID.LogoUi);
+        yield return new WaitForSeconds(time);
+        UiManager.Instance.HideSingleUI(uiId);
     }
 }

@@ -539,8 +539,9 @@ public class Switch_script : UnitySingleton<Switch_script>
     {
         if (focus == false)
         {
-            // Losing focus saves exactly as a quit does, since mobile platforms may kill the app
-            // without ever calling OnApplicationQuit.
+            // Losing focus saves exactly as a quit does, the player's data included, since mobile
+            // platforms may kill the app without ever calling OnApplicationQuit.
+            DataManager.Instance.SaveUserData();
             OnApplicationQuit();
         }
     }

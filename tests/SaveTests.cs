@@ -37,21 +37,23 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void FieldRunInterruptedByQuitResumesAndAFinishedOneDoesNot()
+    public void FieldRunInterruptedByFocusLossResumesAndAFinishedOneDoesNot()
     {
         StartWithTeam();
         SetOut(0, 10);
         Host.Key(KeyCode.S);
         Host.Wait(2);
 
-        Host.Quit();
+        Host.Focus(false);
         ExitGameData exit = ExitSave();
         Assert.Equal(SceneType.Field, exit.sceneType);
         Assert.Equal(-1, exit.PY);
         int fish = (int)exit.Bagitemes.Single(b => b.Id == "4").Amount;
 
+        // Killed after the focus loss: the home stock was saved without the 3 fish packed.
         Host.Reset(DataPath);
         StartGame();
+        Assert.Equal(2, Count("4"));
         Assert.Equal("FieldScene", SceneManager.GetActiveScene().name);
         Assert.Equal(new Vector3(-0.5f, -1, 0), Host.Find("Map_objs/Player_obj(Clone)").transform.position);
         Assert.Equal("鱼干 X " + fish, TextOf("FiledUI_obj(Clone)/Top/DriedFish_txt"));
@@ -62,6 +64,7 @@ public class SaveTests : GameTest
         Host.Wait(5);
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
         int home = Count("4");
+        Assert.Contains("你的探险队带回了,鱼干X" + (home - 2), TextOf("RecordUi(Clone)/RecordText"));
         Restart();
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
         Assert.NotNull(Host.Find("MainUi(Clone)"));

@@ -106,6 +106,13 @@ public class StoryTests : GameTest
         Assert.Contains("已接受该任务", Host.Show("TipsUi(Clone)"));
         Assert.Equal((4, 500), (Count("6"), Count("1")));
 
+        // Quit on the scientist's cell: the resumed run knows the task and does not offer it again.
+        Host.Quit();
+        Host.Reset(DataPath);
+        StartGame();
+        Assert.Null(Host.Find("StoryLine_obj(Clone)"));
+        Assert.Equal(new[] { "3" }, User.TasksType.Collect);
+
         User.packeageData["6"] = 7;
         PlaceAt(1.5f, 0);
         PlaceAt(1.5f, 1);

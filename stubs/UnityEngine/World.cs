@@ -28,17 +28,12 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            // An OnDestroy may make a new root (e.g. SlideQuests reaching a destroyed singleton),
-            // which is destroyed too.
-            while (roots.Count > 0)
+            // A new process: the old objects go without callbacks, as a killed app's do.
+            foreach (GameObject root in roots)
             {
-                List<GameObject> all = new List<GameObject>(roots);
-                roots.Clear();
-                foreach (GameObject root in all)
-                {
-                    MarkDestroyed(root);
-                }
+                MarkDestroyed(root, false);
             }
+            roots.Clear();
             time = 0;
             levelStart = 0;
             frame = 0;
@@ -747,11 +742,11 @@ namespace UnityEngine
             }
         }
 
-        private static void MarkDestroyed(GameObject go)
+        private static void MarkDestroyed(GameObject go, bool callbacks = true)
         {
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb && mb.awoken)
+                if (callbacks && c is MonoBehaviour mb && mb.awoken)
                 {
                     Send(mb, "OnDestroy");
                 }
@@ -760,7 +755,7 @@ namespace UnityEngine
             go.destroyed = true;
             foreach (Transform child in go.transform.children.ToArray())
             {
-                MarkDestroyed(child.gameObject);
+                MarkDestroyed(child.gameObject, callbacks);
             }
         }
 
