@@ -31,6 +31,14 @@ public abstract class GameTest : IDisposable
         Host.Wait(seconds);
     }
 
+    /// <summary>Quits as the player does, then starts again on the same data folder.</summary>
+    protected void Restart()
+    {
+        Host.Quit();
+        Host.Reset(DataPath);
+        StartGame();
+    }
+
     /// <summary>Writes a new player's save (as DataManager seeds it) changed by edit, then starts.</summary>
     protected void StartWith(Action<UserData> edit)
     {

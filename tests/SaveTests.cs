@@ -8,14 +8,6 @@ using Xunit;
 
 public class SaveTests : GameTest
 {
-    /// <summary>Quits as the player does, then starts again on the same data folder.</summary>
-    private void Restart(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
-    {
-        Host.Quit();
-        Host.Reset(DataPath, platform);
-        StartGame();
-    }
-
     /// <summary>A save with the expedition hall (114), one adventurer in the team and 3 dried fish packed.</summary>
     private void StartWithTeam(int close = 1)
     {

@@ -107,9 +107,7 @@ public class StoryTests : GameTest
         Assert.Equal((4, 500), (Count("6"), Count("1")));
 
         // Quit on the scientist's cell: the resumed run knows the task and does not offer it again.
-        Host.Quit();
-        Host.Reset(DataPath);
-        StartGame();
+        Restart();
         Assert.Null(Host.Find("StoryLine_obj(Clone)"));
         Assert.Equal(new[] { "3" }, User.TasksType.Collect);
 
