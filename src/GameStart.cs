@@ -43,10 +43,12 @@ public class GameStart : MonoBehaviour
         UiManager.Instance.ShowUI(E_UIID.StartUi);
         UiManager.Instance.ShowUI(E_UIID.LogoUi);
         CoroutineController.Instance.StartCoroutine(Hide(E_UIID.LogoUi, logoTime));
-        // A resume leaves this scene before StartUi shows the record log, so the log starts now to
-        // hear the haul line of GoHome, and is hidden a frame later, as a set-out hides it.
+        // A resume leaves this scene before StartUi shows the record log and the tips, so the log
+        // starts now to hear the haul line of GoHome, and is hidden a frame later, as a set-out
+        // hides it; the tips stay shown over the run, as in a fresh one.
         if (DataManager.Instance.exitGameData.sceneType != SceneType.Null)
         {
+            UiManager.Instance.ShowUI(E_UIID.TipsUi);
             UiManager.Instance.ShowUI(E_UIID.RecordUi);
             CoroutineController.Instance.StartCoroutine(Hide(E_UIID.RecordUi, 0));
         }

@@ -16,8 +16,14 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        Host.Reset(DataPath);
+        Kill();
         Host.SceneBuilder = Scenes.Build;
+    }
+
+    /// <summary>Ends the process as a kill does: a new world with no listener of the old one.</summary>
+    protected void Kill()
+    {
+        Host.Reset(DataPath);
         foreach (E_MessageType type in Enum.GetValues(typeof(E_MessageType)))
         {
             SendMessageCenter.RemoveAllListenerByMessage(type);
@@ -35,7 +41,7 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         Host.Quit();
-        Host.Reset(DataPath);
+        Kill();
         StartGame();
     }
 

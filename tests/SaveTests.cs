@@ -43,18 +43,24 @@ public class SaveTests : GameTest
         int fish = (int)exit.Bagitemes.Single(b => b.Id == "4").Amount;
 
         // Killed after the focus loss: the home stock was saved without the 3 fish packed.
-        Host.Reset(DataPath);
+        Kill();
         StartGame();
         Assert.Equal(2, Count("4"));
         Assert.Equal("FieldScene", SceneManager.GetActiveScene().name);
         Assert.Equal(new Vector3(-0.5f, -1, 0), Host.Find("Map_objs/Player_obj(Clone)").transform.position);
         Assert.Equal("鱼干 X " + fish, TextOf("FiledUI_obj(Clone)/Top/DriedFish_txt"));
         Assert.Equal("冒险者", Switch_script.Instance.Riskers[0].Name);
+        // The resumed run shows its tips at once.
+        Host.Click("FiledUI_obj(Clone)/Top/ReScene_btn");
+        Host.Wait(0.1f);
+        Assert.Equal("没有起点罗盘无法快速回到起点。", TextOf("KeepAboveUIRoot/TipsUi(Clone)/TipsText(Clone)"));
 
-        // Back on the return point the run ends; the haul is home and a restart stays home.
+        // Back on the return point the run ends; the haul is home, no stale tip pours out, and a
+        // restart stays home.
         Host.Key(KeyCode.W);
         Host.Wait(5);
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+        Assert.Null(Host.Find("TipsUi(Clone)/TipsText(Clone)"));
         int home = Count("4");
         Assert.Contains("你的探险队带回了,鱼干X" + (home - 2), TextOf("RecordUi(Clone)/RecordText"));
         Restart();
