@@ -136,11 +136,12 @@ public class CollectManager : UnitySingleton<CollectManager>
 
         //五倍淘金时间判定
         int time = UnityEngine.PlayerPrefs.GetInt("Alchemy5xTime");
-        // The saved expiry only decides whether to reactivate. Assigning true sets a fresh expiry
-        // one hour from now rather than reusing the saved value.
+        // Assigning true sets a fresh expiry one hour from now, so the saved one is put back after
+        // it and only the time left counts.
         if(time> (int)((System.DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000))
         {
             Alchemy5x = true;//激活五倍淘金
+            alchemy5xTime = time;
         }
     }
 
@@ -307,12 +308,14 @@ public class CollectManager : UnitySingleton<CollectManager>
                             if (!justShow)
                                 UnitySingleton<DataManager>.Instance.userData.packeageData.Add(itemId, itemCount);
                         }
-                        // Unlike the warehouse, this offline tally is updated even on preview
-                        // calls.
-                        if (dicOffLineCollect.ContainsKey(itemId))
-                            dicOffLineCollect[itemId] += itemCount;
-                        else
-                            dicOffLineCollect.Add(itemId, itemCount);
+                        // Like the warehouse, this offline tally is left alone on preview calls.
+                        if (!justShow)
+                        {
+                            if (dicOffLineCollect.ContainsKey(itemId))
+                                dicOffLineCollect[itemId] += itemCount;
+                            else
+                                dicOffLineCollect.Add(itemId, itemCount);
+                        }
                         tipsCollect[int.Parse(itemId)] += itemCount;
                         #endregion
                     }

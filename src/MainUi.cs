@@ -384,6 +384,7 @@ public class MainUi : BaseUi
         if(!onMove)
         {
             onMove = true;
+            SendMessageCenter.RemoveAllListenerByMessage(E_MessageType.RandomEventMessage);
             UiManager.Instance.ShowUI(E_UIID.ManorUi, false);
             manorUi = GameObject.Find("ManorUi(Clone)").GetComponent<ManorUi>();
             recordUI = GameObject.Find("RecordUi(Clone)").GetComponent<RecordUI>();

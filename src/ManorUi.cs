@@ -64,12 +64,8 @@ public class ManorUi : BaseUi {
         InitWorkerView();
         workerCountText.text = UnitySingleton<CollectManager>.Instance.WorkerCount + "/" + UnitySingleton<CollectManager>.Instance.MaxWorker;
 
-        // This lambda and the one passed to RemoveMessageListener in OnDisable are separate
-        // delegate instances, so removal by equality may not match it.
-        SendMessageCenter.AddMessageListener(E_MessageType.WorkerMessage,() => 
-        {
-             workerCountText.text = UnitySingleton<CollectManager>.Instance.WorkerCount + "/" + UnitySingleton<CollectManager>.Instance.MaxWorker;
-        });
+        // The same method is removed in OnDisable, so opening the screen again adds no second one.
+        SendMessageCenter.AddMessageListener(E_MessageType.WorkerMessage, ShowWorkerCount);
 
         SendMessageCenter.AddMessageListener(E_MessageType.AutoCollectMessage, InitGetView);
         // Ids 75..83 are scanned in ascending order, so manorMaxId ends as the highest one held in
@@ -86,11 +82,12 @@ public class ManorUi : BaseUi {
 
     protected override void OnDisable() {
         base.OnDisable();
-        SendMessageCenter.RemoveMessageListener(E_MessageType.WorkerMessage, () => 
-        {
-            workerCountText.text = UnitySingleton<CollectManager>.Instance.WorkerCount + "/" + UnitySingleton<CollectManager>.Instance.MaxWorker;
-        });
+        SendMessageCenter.RemoveMessageListener(E_MessageType.WorkerMessage, ShowWorkerCount);
         SendMessageCenter.RemoveMessageListener(E_MessageType.AutoCollectMessage, InitGetView);
+    }
+
+    private void ShowWorkerCount() {
+        workerCountText.text = UnitySingleton<CollectManager>.Instance.WorkerCount + "/" + UnitySingleton<CollectManager>.Instance.MaxWorker;
     }
 
     protected override void Start() {

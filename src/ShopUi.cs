@@ -96,14 +96,14 @@ public class ShopUi : BaseUi {
     /// </summary>
     /// <param name="countStr">Count string.</param>
     private void UpDateTotalPrice(string countStr) {
-        // On a failed parse TryParse sets totalCount to 0, but totalPrice keeps its last value
-        // unless the field is empty.
+        // On a failed parse TryParse sets totalCount to 0, and the total goes back to 0 with it.
         if (inputId != "0"&&int.TryParse(countStr,out totalCount)) {
             int price = Singleton<CfgController>.Instance.ReadItemCfg(inputId).Price;
-            // Example: price 12 × count 5 gives a total of 60. A large count can overflow int.
-            inputPriceText.text = "总价:" + (price * totalCount); 
-            totalPrice =  price * totalCount;
-        } else if (countStr == "") {
+            // Example: price 12 × count 5 gives a total of 60. A total past int's range counts as 0,
+            // so nothing is bought.
+            totalPrice = (long)price * totalCount > int.MaxValue ? 0 : price * totalCount;
+            inputPriceText.text = "总价:" + totalPrice;
+        } else {
             totalPrice = 0;
             inputPriceText.text = "总价:0";
         }
@@ -192,9 +192,8 @@ public class ShopUi : BaseUi {
                             UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.RecordUi, false);
                             DiamondWindow.SetActive(false);
                         } else {
-                            // When key "2" is missing this branch reads packeageData["2"], which
-                            // throws.
-                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少"+ (int.Parse(exchange[0].Split(new char[] { ',' })[0])- UnitySingleton<DataManager>.Instance.userData.packeageData["2"]) +"钻石.");
+                            // A missing key "2" counts as no diamonds.
+                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少"+ (int.Parse(exchange[0].Split(new char[] { ',' })[0])- UnitySingleton<DataManager>.Instance.userData.packeageData.GetValueOrDefault("2")) +"钻石.");
                         }
                     });
                     break;
@@ -210,7 +209,7 @@ public class ShopUi : BaseUi {
                             UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.RecordUi, false);
                             DiamondWindow.SetActive(false);
                         } else {
-                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少" + (int.Parse(exchange[1].Split(new char[] { ',' })[0]) - UnitySingleton<DataManager>.Instance.userData.packeageData["2"]) + "钻石.");
+                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少" + (int.Parse(exchange[1].Split(new char[] { ',' })[0]) - UnitySingleton<DataManager>.Instance.userData.packeageData.GetValueOrDefault("2")) + "钻石.");
                         }
                     });
                     break;
@@ -226,7 +225,7 @@ public class ShopUi : BaseUi {
                             UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.RecordUi, false);
                             DiamondWindow.SetActive(false);
                         } else {
-                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少" + (int.Parse(exchange[2].Split(new char[] { ',' })[0]) - UnitySingleton<DataManager>.Instance.userData.packeageData["2"]) + "钻石.");
+                            UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("缺少" + (int.Parse(exchange[2].Split(new char[] { ',' })[0]) - UnitySingleton<DataManager>.Instance.userData.packeageData.GetValueOrDefault("2")) + "钻石.");
                         }
                     });
                     break;

@@ -95,7 +95,7 @@ public class TalentUi : BaseUi
         yield return new WaitForSeconds(0.1f);
         talentContent.GetComponent<RectTransform>().sizeDelta = new Vector2(
             talentContent.GetComponent<RectTransform>().sizeDelta.x,
-            (talentContent.childCount / 3) * 150);
+            ((talentContent.childCount + 2) / 3) * 150);
     }
 
     /// <summary>
@@ -103,9 +103,9 @@ public class TalentUi : BaseUi
     /// </summary>
     IEnumerator ToExpeditionUi()
     {
-        // yield return 0 only pauses one frame and does not exit, so the code below still runs.
+        // A slide already running keeps this call from starting another.
         if (onMove)
-            yield return 0;
+            yield break;
         onMove = true;
         // The talent screen is hidden after the 0.5 s slide, giving the two screens time to
         // animate across each other.

@@ -352,7 +352,7 @@ public class TerritoryUi : BaseUi
     IEnumerator ToExpeditionUi()
     {
         if (onMove)
-            yield return 0;
+            yield break;
         onMove = true;
         // Unlike TalentUi, this calls ShowUI without the false argument.
         UnitySingleton<UiManager>.Instance.ShowUI(E_UIID.ExpeditionUi);

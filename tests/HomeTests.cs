@@ -30,6 +30,16 @@ public class HomeTests : GameTest
         Assert.Equal(12, Count("1"));
         Assert.Contains("获得 10 金币", Tips());
         Assert.Equal("12", TextOf("MainUi(Clone)/Content/GoodsItem(Clone)/GoodsCount"));
+
+        // A restart keeps the boost's saved expiry, not a fresh hour.
+        int expiry = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60;
+        Host.Quit();
+        PlayerPrefs.SetInt("Alchemy5xTime", expiry);
+        Kill();
+        StartGame();
+        Assert.True(CollectManager.Instance.Alchemy5x);
+        Host.Quit();
+        Assert.Equal(expiry, PlayerPrefs.GetInt("Alchemy5xTime"));
     }
 
     [Fact]
@@ -137,6 +147,12 @@ public class HomeTests : GameTest
         Assert.Equal("总价:150", TextOf(window + "InputPriceText"));
         Host.Click(window + "InputBuyBtn");
         Assert.Contains("缺少51金币.", Tips());
+        // A count that no longer parses clears the total: nothing is charged for it.
+        Host.Type(window + "InputCount", "3");
+        Host.Type(window + "InputCount", "3x");
+        Assert.Equal("总价:0", TextOf(window + "InputPriceText"));
+        Host.Click(window + "InputBuyBtn");
+        Assert.Equal(99, Count("1"));
         Host.Type(window + "InputCount", "3");
         Host.Click(window + "InputBuyBtn");
         Assert.Equal(new[] { 9, 3 }, new[] { Count("1"), Count("96") });

@@ -106,15 +106,24 @@ public class ManorTests : GameTest
     }
 
     [Fact]
-    public void OwnedTalentTextShowsInInfo()
+    public void OwnedTalentsListedWithTheirTextAndBackSlidesOnce()
     {
         StartWith(d => { d.buildData.Add("114"); d.talentList.Add("1"); d.talentList.Add("3"); });
         OpenExpedition();
         Host.Click("Left/talentBtn");
         Host.Wait(1);
         Assert.Equal("灵巧", TextOf("TalentContent/TalentEneity(Clone)[0]/Text"));
+        // Two talents fill part of one row of three.
+        Assert.Equal(150, Host.Find("TalentContent").GetComponent<RectTransform>().sizeDelta.y);
         Host.Click("TalentContent/TalentEneity(Clone)[1]");
         Assert.Equal("索敌+1", TextOf("InfoUi(Clone)/Bg/InfoText"));
+
+        // A second press while the slide runs starts no second slide: the page is in place 0.4 s
+        // after the first.
+        Host.Click("TalentUi(Clone)/Top/GotoLeft");
+        Host.Click("TalentUi(Clone)/Top/GotoLeft");
+        Host.Wait(0.38f);
+        Assert.Equal(0, Host.Find("ExpeditionUi(Clone)").transform.localPosition.x);
     }
 
     private static void EventDue(int seed)
@@ -144,7 +153,7 @@ public class ManorTests : GameTest
     }
 
     [Fact]
-    public void NoEventBelowLevelThreeOrWhileOneIsOpen()
+    public void NoEventBelowLevelThreeWhileOneIsOpenOrOnTheManorPage()
     {
         StartGame();
         EventDue(1);
@@ -156,5 +165,11 @@ public class ManorTests : GameTest
         string offer = TextOf("RandomEventUi(Clone)/InfoText");
         EventDue(2);
         Assert.Equal(offer, TextOf("RandomEventUi(Clone)/InfoText"));
+
+        // Events come on the main screen only, not on the manor page.
+        Host.Click("RandomEventUi(Clone)/CancelBtn");
+        OpenManor();
+        EventDue(1);
+        Assert.Null(Host.Find("RandomEventUi(Clone)"));
     }
 }
