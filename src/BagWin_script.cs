@@ -13,6 +13,8 @@ public class BagWin_script : MonoBehaviour
     public void ShowThis()
     {
         gameObject.SetActive(true);
+        // The window opens many times; only this opening's close handler is kept.
+        ReFiled.onClick.RemoveAllListeners();
         ReFiled.onClick.AddListener(()=> {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
             UnitySingleton<Switch_script>.Instance.IsFrithg = false;

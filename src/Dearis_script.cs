@@ -17,31 +17,35 @@ public class Dearis_script : MonoBehaviour
     void Start()
     {
         // The check compares against the float count, but the deduction uses the truncated int.
+        // Every item is checked before any is taken, and the unit is revived once.
         Redo_btn.onClick.AddListener(() => {
+            bool isHave = true;
             //循环复活物品消耗表
             foreach (var key in ReItems.Keys)
             {
                 //判断玩家拥有的数量是否足够
-                if(UnitySingleton<DataManager>.Instance.userData.packeageData[key] >= ReItems[key])
+                if(UnitySingleton<DataManager>.Instance.userData.packeageData[key] < ReItems[key])
                 {
-                    //扣除玩家拥有的指定物品
-                    UnitySingleton<DataManager>.Instance.userData.packeageData[key] -= (int)ReItems[key];
-                    //提示消耗了什么
-                    UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue(Singleton<CfgController>.Instance.ReadItemCfg(key).Name + "-" + (int)ReItems[key]);
-                    //复活
-                    UnitySingleton<DataManager>.Instance.userData.armyData[risker.ID]++;
-                    //从死亡区删除
-                    UnitySingleton<DataManager>.Instance.userData.DeathRis.Remove(risker.ID);
-                    //销毁自己
-                    Destroy(gameObject);
-                }        
-            
-                else
-                {
+                    isHave = false;
                     //提示材料不足
                     UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue(Singleton<CfgController>.Instance.ReadItemCfg(key).Name + "数量不足");
                 }
             }
+            if (!isHave)
+                return;
+            foreach (var key in ReItems.Keys)
+            {
+                //扣除玩家拥有的指定物品
+                UnitySingleton<DataManager>.Instance.userData.packeageData[key] -= (int)ReItems[key];
+                //提示消耗了什么
+                UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue(Singleton<CfgController>.Instance.ReadItemCfg(key).Name + "-" + (int)ReItems[key]);
+            }
+            //复活
+            UnitySingleton<DataManager>.Instance.userData.armyData[risker.ID]++;
+            //从死亡区删除
+            UnitySingleton<DataManager>.Instance.userData.DeathRis.Remove(risker.ID);
+            //销毁自己
+            Destroy(gameObject);
         });
 
         // This removes the unit from the fallen list before rewards are granted.

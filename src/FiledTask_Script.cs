@@ -160,6 +160,12 @@ public class FiledTask_Script : MonoBehaviour
 
             BranchTasksCfg branchTasks = CfgController.Instance.ReadBranchTask(UnitySingleton<DataManager>.Instance.userData.TasksType.Collect[i]);
             
+            // As with courier tasks, an id with no config produces no row.
+            if (branchTasks == null)
+            {
+                Destroy(obj2);
+                continue;
+            }
             // branchTasks is declared per iteration, so each click handler reads its own task.
             obj2.GetComponent<Button>().onClick.AddListener(() =>
             {
@@ -171,6 +177,8 @@ public class FiledTask_Script : MonoBehaviour
             Destroy(obj2.transform.GetChild(1).gameObject);
         }
 
+        // The list opens many times; only this opening's exit handler is kept.
+        Exit_btn.onClick.RemoveAllListeners();
         Exit_btn.onClick.AddListener(() =>
         {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");

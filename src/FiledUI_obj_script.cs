@@ -88,7 +88,7 @@ public class FiledUI_obj_script : BaseUi
         {
             // The player is spawned at runtime, so it is looked up by its clone path until found.
             // Until then the position text is left unchanged.
-            PlayerTra = GameObject.Find("Map_objs/Player_obj(Clone)").transform;
+            PlayerTra = GameObject.Find("Map_objs/Player_obj(Clone)")?.transform;
         }
 
         ShowFiledUI();

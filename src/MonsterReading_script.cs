@@ -344,7 +344,7 @@ public class MonsterReading_script : MonoBehaviour
                             // present. The target is then picked from risSkillName_s.
                             if (Switch_script.Instance.Riskers[j] == null)
                             {
-                                frighting_.risSkillName_s[Random.Range(0, j - 1)].SetForzen(true, 32f);
+                                frighting_.risSkillName_s[Random.Range(0, j)].SetForzen(true, 32f);
                                 break;
                             }
                             if (j + 1 == Switch_script.Instance.Riskers.Length)

@@ -63,8 +63,9 @@ public class RisSkillName_script : MonoBehaviour
     {
         if (!frighting_.AutoMode_togg.isOn)
         {
-            // A click only acts in manual mode, and only once the cooldown has run out.
-            if (SkillName_slider.value <= 0)
+            // A click only acts in manual mode, and only once the cooldown has run out and the
+            // member is not frozen.
+            if (SkillName_slider.value <= 0 && !IsFrozen)
             {
                 UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
                 Reading();

@@ -96,8 +96,9 @@ public class SlideQuests : UnitySingleton<SlideQuests>
                         {
                             DataManager.Instance.userData.packeageData[MissionProps] -- ;
                             TaskComplete(CfgController.Instance.ReadBranchTask(TasksType.Courier[i]));
-                            // Removing at i while looping skips the next quest in this pass.
+                            // The next quest moves into index i, so i is stepped back to check it.
                             TasksType.Courier.RemoveAt(i);
+                            i--;
                         }
                         else
                         {
@@ -144,8 +145,9 @@ public class SlideQuests : UnitySingleton<SlideQuests>
                         DataManager.Instance.userData.packeageData[items[j]] -= Ints[j];
                     }
                     TaskComplete(CfgController.Instance.ReadBranchTask(TasksType.Collect[k]));
-                    // Removing at k skips the next quest until the next call.
+                    // The next quest moves into index k, so k is stepped back to check it.
                     TasksType.Collect.RemoveAt(k);
+                    k--;
                 }
             }
         }
@@ -162,7 +164,8 @@ public class SlideQuests : UnitySingleton<SlideQuests>
             for (int i = 0; i < sbs.Length; i++)
             {
                 string[] item = sbs[i].Trim().Split(',');
-                // Indexing the bag throws if the reward item has no key yet.
+                // A reward item never held gets its key first.
+                if (!DataManager.Instance.userData.packeageData.ContainsKey(item[0])) DataManager.Instance.userData.packeageData.Add(item[0], 0);
                 DataManager.Instance.userData.packeageData[item[0]] += int.Parse(item[1]);
                 str += CfgController.Instance.ReadItemCfg(item[0]).Name + "+" + int.Parse(item[1]) + "\n";
             }
@@ -170,6 +173,7 @@ public class SlideQuests : UnitySingleton<SlideQuests>
         else
         {
             string[] item = Comp.Trim().Split(',');
+            if (!DataManager.Instance.userData.packeageData.ContainsKey(item[0])) DataManager.Instance.userData.packeageData.Add(item[0], 0);
             DataManager.Instance.userData.packeageData[item[0]] += int.Parse(item[1]);
             str += CfgController.Instance.ReadItemCfg(item[0]).Name + "+" + int.Parse(item[1]);
         }

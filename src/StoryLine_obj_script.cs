@@ -178,10 +178,8 @@ public class StoryLine_obj_script : BaseUi
                 Contents_txt.text += Singleton<CfgController>.Instance.ReadItemCfg(valArr[0]).Name + "X" + valArr[1] + "\n";
             }
 
-            // Every lowercase 'n' in the assembled text becomes a line break, not just the literal
-            // two-character "\n" sequences; description, item names and counts all pass through
-            // this replace, so any word with an 'n' is split there as well.
-            Contents_txt.text = Contents_txt.text.Replace('n', '\n');
+            // The literal two-character "\n" sequences of the config text become line breaks.
+            Contents_txt.text = Contents_txt.text.Replace("\\n", "\n");
 
             TaskName.text = Task.Name;
         }
@@ -541,8 +539,7 @@ public class StoryLine_obj_script : BaseUi
         switch (section)
         {
             case 1:
-                // Chapter 9 section 1 reads script "22", the same id Chapter 8 section 2 shows.
-                SetChaSec("22", 9, 2);
+                SetChaSec("23", 9, 2);
                 button.onClick.RemoveAllListeners();
                 button.onClick.AddListener(delegate
                 {
@@ -556,8 +553,8 @@ public class StoryLine_obj_script : BaseUi
                 break;
             case 2:
                 // This is the final section: progress stays at 9-2 instead of advancing, so
-                // SetScript(9, 2) can pass again on later calls and re-show script "23".
-                SetChaSec("23", 9, 2);
+                // SetScript(9, 2) can pass again on later calls and re-show script "24".
+                SetChaSec("24", 9, 2);
                 button.onClick.RemoveAllListeners();
                 button.onClick.AddListener(delegate
                 {

@@ -1,12 +1,13 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class BattleTests : GameTest
 {
-    /// <summary>Starts from a save with the harbour (114) and one adventurer, and sets out into the given area.</summary>
-    void ToField(string risker, int close = 1)
+    /// <summary>Starts from a save with the harbour (114), a ship for two (84) and the adventurers, and sets out into the given area.</summary>
+    void ToField(int close, params string[] riskers)
     {
         StartWith(u =>
         {
@@ -14,9 +15,13 @@ public class BattleTests : GameTest
             u.buildData.Add("114");
             u.packeageData["2"] = 0;
             u.packeageData["4"] = 10;
-            u.armyData.Add(risker, 1);
+            u.packeageData["84"] = 1;
+            foreach (string risker in riskers)
+            {
+                u.armyData.Add(risker, 1);
+            }
         });
-        SetOut(3, 8);
+        SetOut(3, 8, riskers.Length);
         if (close == 1)
         {
             // Area 1 opens with the first story page.
@@ -29,7 +34,7 @@ public class BattleTests : GameTest
     public void RoomFightsAreWonLootTakenAndRoomSavedClearedAfterItsLastMonster()
     {
         Random.InitState(1);
-        ToField("2");
+        ToField(1, "2");
         Host.Key(KeyCode.D);
         Host.Wait(1);
         Assert.Equal("大海盗带着手下拦住了去路", TextOf("FrigorLeave/Envi_txt"));
@@ -60,7 +65,7 @@ public class BattleTests : GameTest
     public void RandomEncounterIsWonAndHeldLootMovesIntoBag()
     {
         Random.InitState(102);
-        ToField("2");
+        ToField(1, "2");
         Host.Key(KeyCode.W);
         Host.Wait(1.5f);
         Assert.Null(Host.Find("TataGaiView(Clone)/FrigorLeave"));
@@ -86,10 +91,30 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void FreezeMayFallOnTheLastAdventurerWhoseReadySkillThenWaits()
+    {
+        Random.InitState(102);
+        ToField(1, "2", "3");
+        Host.Key(KeyCode.W);
+        Host.Wait(1.5f);
+        Host.Click("Frighting/AutoMode_togg");
+        Host.Wait(4);
+        Assert.Equal(0, Host.Find("Skill_2/SkillName_slider").GetComponent<Slider>().value);
+
+        // The monster's freeze may fall on the last of the two; its ready skill then does not fire.
+        Random.InitState(0);
+        Host.Find("Frighting/Monster").GetComponent<MonsterReading_script>().MonsterSkill("冻结", 1);
+        Assert.Null(Host.Find("Skill_1/Frozen"));
+        Assert.NotNull(Host.Find("Skill_2/Frozen"));
+        Host.Click("Frighting/Skills/Skill_2");
+        Assert.Equal(0, Host.Find("Skill_2/SkillName_slider").GetComponent<Slider>().value);
+    }
+
+    [Fact]
     public void LostFightCostsTheBagAndTheFallenAdventurerAndGoesHome()
     {
         Random.InitState(1);
-        ToField("1", 2);
+        ToField(2, "1");
         Host.Key(KeyCode.W);
         Host.Wait(1);
         Assert.Equal("怨灵之地", TextOf("FrigorLeave/MonNumber_txt"));
@@ -113,7 +138,7 @@ public class BattleTests : GameTest
     {
         // With these rolls the monster's first hit leaves the party at 10 HP and bleeding 5, and the bleed ends it.
         Random.InitState(0);
-        ToField("2", 4);
+        ToField(4, "2");
         Host.Key(KeyCode.W);
         Host.Wait(1);
         Host.Click("FrigorLeave/Fright_btn");

@@ -66,15 +66,18 @@ public abstract class GameTest : IDisposable
         Host.Wait(1);
     }
 
-    /// <summary>Packs fish and the adventurer of row 1 on the expedition page, sets out and waits seconds.</summary>
-    protected static void SetOut(int fish, float seconds)
+    /// <summary>Packs fish and the adventurers of rows 1 to adventurers on the expedition page, sets out and waits seconds.</summary>
+    protected static void SetOut(int fish, float seconds, int adventurers = 1)
     {
         OpenExpedition();
         for (int i = 0; i < fish; i++)
         {
             Host.Click("TeamContent/SelectCountItem(Clone)[0]/Select/AddBtn");
         }
-        Host.Click("TeamContent/SelectCountItem(Clone)[1]/Select/AddBtn");
+        for (int i = 1; i <= adventurers; i++)
+        {
+            Host.Click("TeamContent/SelectCountItem(Clone)[" + i + "]/Select/AddBtn");
+        }
         Host.Click("Left/expeditionBtn");
         Host.Wait(seconds);
     }

@@ -119,9 +119,11 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void TaskListTogglesSetMusicAndEffectVolumes()
+    public void TaskListTogglesSetMusicAndEffectVolumesAndCloses()
     {
         SetOutAtLevel(3);
+        // A collect task with no config entry, as from another version's save, gets no row.
+        User.TasksType.Collect.Add("99");
         Host.Click(Field + "Top/Tasks_btn");
         Host.Click("FiledTask/Bgm_tog");
         Host.Click("FiledTask/Effect_tog");
@@ -130,6 +132,8 @@ public class StoryTests : GameTest
         Host.Click("FiledTask/Bgm_tog");
         Assert.Equal(0.3f, AudioManager.Instance.musicSource.volume);
         Assert.Equal("音乐：开", TextOf("FiledTask/Bgm_tog/Text"));
+        Host.Click("FiledTask/Exit_btn");
+        Assert.Null(Host.Find(Field + "FiledTask"));
     }
 
     [Fact]
