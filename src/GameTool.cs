@@ -37,7 +37,3 @@ public static class GameTool
         System.GC.Collect();
     }
 }
-
-namespace Frame
-{
-}

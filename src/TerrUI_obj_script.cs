@@ -1,4 +1,4 @@
-using Frame;
+using JKFrame;
 using GameCore;
 using UnityEngine;
 using UnityEngine.UI;
