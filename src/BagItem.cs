@@ -14,10 +14,10 @@ public class BagItem
     /// </summary>
     public double Amount = 1;
     public BagItem() { }
-    public BagItem(string id2, string Name2="", float amount2 = 1)
+    public BagItem(string id, string name="", float amount = 1)
     {
-        Id = id2;
-        Name = Name2;
-        Amount = amount2;
+        Id = id;
+        Name = name;
+        Amount = amount;
     }
 }

@@ -42,10 +42,10 @@ public class BagsView_script : MonoBehaviour
     {
         // Matching is done on the buttons already under this view, not on the bag list, so one
         // button exists per id.
-        BtnData_script Findsitem = IsHaveItem(item.Id);
-        if (Findsitem != null)
+        BtnData_script foundBtn = IsHaveItem(item.Id);
+        if (foundBtn != null)
         {
-            int findNum = Switch_script.Instance.FinBaItIndex(Findsitem.item.Id);
+            int findNum = Switch_script.Instance.FinBaItIndex(foundBtn.item.Id);
             // In display mode an existing button is left unchanged; otherwise one unit is added
             // only while BagRAM is below BagROM.
             if (!IsShow && findNum >= 0)
@@ -54,9 +54,9 @@ public class BagsView_script : MonoBehaviour
                 {
                     // The button's copy and the shared bag entry are updated separately and kept
                     // equal by this assignment.
-                    Switch_script.Instance.BagItemes[findNum].Amount = ++(Findsitem.item.Amount);
+                    Switch_script.Instance.BagItemes[findNum].Amount = ++(foundBtn.item.Amount);
                     Switch_script.Instance.BagRAM += 1;
-                    Findsitem.SetData(Findsitem.item);
+                    foundBtn.SetData(foundBtn.item);
                 }
                 else
                 {
@@ -73,8 +73,7 @@ public class BagsView_script : MonoBehaviour
             {
                 if (Switch_script.Instance.BagRAM < Switch_script.Instance.BagROM)
                 {
-                    BagItem temBagItem = new BagItem(item.Id, item.Name, 1);
-                    Switch_script.Instance.BagItemes.Add(temBagItem);
+                    Switch_script.Instance.BagItemes.Add(new BagItem(item.Id, item.Name, 1));
                     Switch_script.Instance.BagRAM += 1;
                     BagItem_obj.transform.GetComponentInChildren<BtnData_script>().SetData(
                         Switch_script.Instance.BagItemes[Switch_script.Instance.BagItemes.Count - 1]);
@@ -120,19 +119,19 @@ public class BagsView_script : MonoBehaviour
     /// <summary>
     /// 移除物品
     /// </summary>
-    public void ItemBtn(BtnData_script btnData_)
+    public void ItemBtn(BtnData_script btnData)
     {
-        int findNum = Switch_script.Instance.FinBaItIndex(btnData_.item.Id);
+        int findNum = Switch_script.Instance.FinBaItIndex(btnData.item.Id);
         if (findNum != -1)
         {
             // Removing drops the count by one and frees one unit of capacity. SetData then
             // destroys the button at 0, and the item moves to the falling list.
-            Switch_script.Instance.BagItemes[findNum].Amount = --btnData_.item.Amount;
+            Switch_script.Instance.BagItemes[findNum].Amount = --btnData.item.Amount;
             Switch_script.Instance.BagRAM -= 1;
         }
-        btnData_.SetData(btnData_.item);
+        btnData.SetData(btnData.item);
         //清除并添加到掉落列表
-        fallingView_.AddItem(btnData_.item);
+        fallingView_.AddItem(btnData.item);
     }
     public void ClearItem(string text,string deathname = "")
     {

@@ -41,8 +41,7 @@ public class BtnData_script : MonoBehaviour
         }
         string text = bag.Name + "X" + (int)(bag.Amount);
         // Stores a copy of the data, so later changes to the passed item do not reach the button.
-        BagItem item1 = new BagItem(bag.Id, bag.Name,(float) bag.Amount);
-        item = item1;
+        item = new BagItem(bag.Id, bag.Name,(float) bag.Amount);
         transform.GetComponentInChildren<Text>().text = text;
     }
     /// <summary>

@@ -131,15 +131,15 @@ public class BuildUi : BaseUi
                 DataManager.Instance.userData.buildData.Contains("" + i) == false)
             {
 
-                // An empty NeedBuild splits into one empty string. Testing str[0] for empty lets
+                // An empty NeedBuild splits into one empty string. Testing needBuilds[0] for empty lets
                 // such a building count as having no prerequisites.
-                string[] str = CfgController.Instance.ReadBuildCfg("" + i).NeedBuild.Split(',');
+                string[] needBuilds = CfgController.Instance.ReadBuildCfg("" + i).NeedBuild.Split(',');
 
-                for (int j = 0; j < str.Length; j++)
+                for (int j = 0; j < needBuilds.Length; j++)
                 {
-                    if (str[0] != "")
+                    if (needBuilds[0] != "")
                     {
-                        if (DataManager.Instance.userData.buildData.Contains(str[j]) == false)
+                        if (DataManager.Instance.userData.buildData.Contains(needBuilds[j]) == false)
                         {
                             isOk = false;
                         }

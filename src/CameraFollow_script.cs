@@ -169,7 +169,7 @@ public class CameraFollow_script : MonoBehaviour
             moveDir.y -= (MouseEnd.y - MouseStart.y) / 86;
             // Outside the bounds, MouseEnd is reverted so the blocked delta is not lost but
             // reapplied next frame.
-            if (DrageAscrict(moveDir.x, moveDir.y))
+            if (IsInDragBounds(moveDir.x, moveDir.y))
             {
                 transform.DOMove(new Vector3(moveDir.x, moveDir.y, -30f), 0.07f);
             }
@@ -180,7 +180,7 @@ public class CameraFollow_script : MonoBehaviour
         }
     }
 
-    private bool DrageAscrict(float x, float y)
+    private bool IsInDragBounds(float x, float y)
     {
         // The bounds are asymmetric: the upper edge is 1 unit inside MaxX and MaxY.
         if (x < MaxX - 1f && x > -MaxX && y < MaxY - 1f && y > -MaxY)

@@ -435,18 +435,18 @@ public class CollectManager : UnitySingleton<CollectManager>
     //显示信息
     private string ShowOffLineCollect()
     {
-        string ss = "<color=lime>在你离开的这段时间,你的工人生产了:";
+        string message = "<color=lime>在你离开的这段时间,你的工人生产了:";
         // Lists ids 1..dicItem.Count with positive net output only. Consumed materials appear as
         // negatives and are skipped.
         for (int l = 1; l <= Singleton<CfgController>.Instance.dicItem.Count; l++)
         {
             if (dicOffLineCollect.ContainsKey(l.ToString()) && dicOffLineCollect[l.ToString()] > 0)
             {
-                ss += Singleton<CfgController>.Instance.ReadItemCfg(l.ToString()).Name + "x" + dicOffLineCollect[l.ToString()] + ",";
+                message += Singleton<CfgController>.Instance.ReadItemCfg(l.ToString()).Name + "x" + dicOffLineCollect[l.ToString()] + ",";
             }
         }
-        ss += "物品已存放到仓库中. </color>";
-        return ss;
+        message += "物品已存放到仓库中. </color>";
+        return message;
     }
 
     private void OnDestroy()

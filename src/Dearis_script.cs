@@ -83,10 +83,10 @@ public class Dearis_script : MonoBehaviour
     }
 
     //设置重生物品
-    void SetReItems(string str0)
+    void SetReItems(string reItem)
     {
         //字符串遍历
-        string[] strings = str0.Trim().Split(';');
+        string[] strings = reItem.Trim().Split(';');
         string[] kv;
         foreach (var str in strings)
         {
@@ -103,10 +103,10 @@ public class Dearis_script : MonoBehaviour
     }
 
     //设置埋葬物品
-    void SetBurialItems(string str0)
+    void SetBurialItems(string burialItem)
     {
         //字符串遍历
-        string[] strings = str0.Trim().Split(';');
+        string[] strings = burialItem.Trim().Split(';');
         string[] kv;
         foreach (var str in strings)
         {

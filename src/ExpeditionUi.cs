@@ -318,7 +318,7 @@ public class ExpeditionUi : BaseUi
     void GoToExpedition()
     {
         AudioManager.Instance.PlayEffectMusic("click");
-        bool b_isTrain = true;
+        bool noTroopPicked = true;
 
         if(!DataManager.Instance.userData.expeditionKnapsack.ContainsKey("4") || DataManager.Instance.userData.expeditionKnapsack["4"] <= 0)
         {
@@ -328,10 +328,10 @@ public class ExpeditionUi : BaseUi
         for (int i = 1; i <= CfgController.Instance.dicRisker.Count; i++)
         {
             if (DataManager.Instance.userData.expeditionTeam.ContainsKey(i.ToString()) && DataManager.Instance.userData.expeditionTeam[i.ToString()] > 0)
-                b_isTrain = false;
+                noTroopPicked = false;
         }
         
-        if (b_isTrain)
+        if (noTroopPicked)
         {
             TipsTextManager.Instance.RecordText = "请先训练军队!";
             return;

@@ -39,11 +39,11 @@ public class FallingView_script : MonoBehaviour
     /// </summary>
     public void AddItem(BagItem item)
     {
-        BtnData_script Findsitem = IsHaveItem(item.Id);
-        if (Findsitem != null)
+        BtnData_script foundBtn = IsHaveItem(item.Id);
+        if (foundBtn != null)
         {
-            Findsitem.item.Amount += 1;
-            Findsitem.SetData(Findsitem.item);
+            foundBtn.item.Amount += 1;
+            foundBtn.SetData(foundBtn.item);
         }
         else
         {
@@ -53,15 +53,15 @@ public class FallingView_script : MonoBehaviour
     /// <summary>
     /// 拾取物品
     /// </summary>
-    public void ItemBtn(BtnData_script btnData_)
+    public void ItemBtn(BtnData_script btnData)
     {
         // One unit leaves this list and goes into the bag while BagRAM is below BagROM; SetData
         // removes the button at 0.
         if (Switch_script.Instance.BagRAM < Switch_script.Instance.BagROM)
         {
-            --btnData_.item.Amount;
-            bagsView_.AddItem(btnData_.item);
-            btnData_.SetData(btnData_.item);
+            --btnData.item.Amount;
+            bagsView_.AddItem(btnData.item);
+            btnData.SetData(btnData.item);
         }
         else
         {

@@ -134,9 +134,9 @@ public class FiledTask_Script : MonoBehaviour
                     UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
                     // Condtitons must hold at least three comma-separated fields: a map id for
                     // ReadFiledMap_2, then two coordinates.
-                    string[] condtitonsPostion= branchTasks.Condtitons.Split(',');
+                    string[] conditionParts= branchTasks.Condtitons.Split(',');
                     UnitySingleton<TipsTextManager>.Instance.InfoText =branchTasks.Name+"\n"
-                        + branchTasks.Description + "\n前往："+ CfgController.Instance.ReadFiledMap_2(condtitonsPostion[0]).Name+ condtitonsPostion[1]+ " , "+condtitonsPostion[2]+"坐标";
+                        + branchTasks.Description + "\n前往："+ CfgController.Instance.ReadFiledMap_2(conditionParts[0]).Name+ conditionParts[1]+ " , "+conditionParts[2]+"坐标";
                 });
 
                 obj2.transform.GetComponentInChildren<Text>().text ="支线："+ CfgController.Instance.ReadBranchTask(UnitySingleton<DataManager>.Instance.userData.TasksType.Courier[i]).Name;

@@ -14,8 +14,8 @@ public class LevelUpItemScript : MonoBehaviour {
         trainUi = GameObject.Find("TrainUi(Clone)").GetComponent<TrainUi>();
     }
 
-    public void Init(string i) {
-        id = i;
+    public void Init(string riskerId) {
+        id = riskerId;
         GameTool.GetTheChildComponent<Text>(gameObject, "NameTxt").text = CfgController.Instance.ReadRiskerCfg(id).Name;
         // Each Init adds another listener, so calling it twice opens the panel twice per click.
         gameObject.transform.Find("Eneity").GetComponent<Button>().onClick.AddListener(() => {

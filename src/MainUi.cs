@@ -181,10 +181,10 @@ public class MainUi : BaseUi
             {
                 if (packeage[i.ToString()] <= 0)
                     continue;
-                GameObject field = Instantiate(item);
-                field.transform.SetParent(content);
-                field.transform.localScale = new Vector3(1f, 1f, 1f);
-                field.GetComponent<GoodsItemScript>().Init(Singleton<CfgController>.Instance.ReadItemCfg(i.ToString()).Name, packeage[i.ToString()]);
+                GameObject goodsItem = Instantiate(item);
+                goodsItem.transform.SetParent(content);
+                goodsItem.transform.localScale = new Vector3(1f, 1f, 1f);
+                goodsItem.GetComponent<GoodsItemScript>().Init(Singleton<CfgController>.Instance.ReadItemCfg(i.ToString()).Name, packeage[i.ToString()]);
             }
         }
         // Waits before sizing the list. Each row is 35 units high, so 10 rows give a height of

@@ -12,7 +12,7 @@ public class MapIns_script : MonoBehaviour
     float MapSize;
     GameObject Debris_obj, Player_obj, RePoint_obj, Room_obj, Field_obj, BG_obj, Island_obj;
 
-    FiledUI_obj_script filedUI_Obj_;
+    FiledUI_obj_script filedUI;
     /// <summary>
     /// Prefabs are loaded once here so every cell built in Start reuses the same templates.
     /// </summary>
@@ -128,10 +128,10 @@ public class MapIns_script : MonoBehaviour
 
         // Nothing is shown until GetMapJson_2 has found the field UI, which never happens in the
         // territory scene.
-        if (filedUI_Obj_ != null)
+        if (filedUI != null)
         {
-            filedUI_Obj_.ShowFiledUI(Singleton<CfgController>.Instance.dicFiledMap_2[UnitySingleton<DataManager>.Instance.userData.Close.ToString()].Name);
-            filedUI_Obj_.SetExplore(MapSize);
+            filedUI.ShowFiledUI(Singleton<CfgController>.Instance.dicFiledMap_2[UnitySingleton<DataManager>.Instance.userData.Close.ToString()].Name);
+            filedUI.SetExplore(MapSize);
         }
 
     }
@@ -145,10 +145,10 @@ public class MapIns_script : MonoBehaviour
         // Scales the background to the grid size and places the player and start point on the same
         // cell, derived from whether each half size is whole.
         float X = size.x, Y = size.y;
-        GameObject BG_obj = Instantiate(game);
-        BG_obj.transform.parent = parent;
-        BG_obj.transform.localScale = new Vector2(X, Y);
-        BG_obj.transform.position = new Vector2(-0.5f, 0.5f);
+        GameObject bg = Instantiate(game);
+        bg.transform.parent = parent;
+        bg.transform.localScale = new Vector2(X, Y);
+        bg.transform.position = new Vector2(-0.5f, 0.5f);
 
         //中点减半
         X /= 2; Y /= 2;
@@ -156,11 +156,11 @@ public class MapIns_script : MonoBehaviour
         X = X == (int)X ? -1 : -0.5f;
         Y = Y == (int)Y ? 0 : 0.5f;
 
-        GameObject Player_obj = InsGame(this.Player_obj, new Vector2(X, Y), Map_objs);
+        GameObject player = InsGame(this.Player_obj, new Vector2(X, Y), Map_objs);
 
         //设置角色边界
-        Player_obj.GetComponent<MapMove_script>().MaxX = Mathf.Abs(size.x / 2);
-        Player_obj.GetComponent<MapMove_script>().MaxY = Mathf.Abs(size.y / 2);
+        player.GetComponent<MapMove_script>().MaxX = Mathf.Abs(size.x / 2);
+        player.GetComponent<MapMove_script>().MaxY = Mathf.Abs(size.y / 2);
 
         // The start point shares the player's spawn cell, so RePoint_script's time check is what
         // stops an instant return home.
@@ -173,13 +173,13 @@ public class MapIns_script : MonoBehaviour
     void GetMapJson_2(FiledMap_2 map_2)
     {
         // 地图生成对象探测判断
-        if (filedUI_Obj_ == null && !UnitySingleton<Switch_script>.Instance.IsTerrScene)
+        if (filedUI == null && !UnitySingleton<Switch_script>.Instance.IsTerrScene)
         {
             // The field UI is shown first because Find only locates its clone once it exists under
             // NormalUIRoot.
             UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.FiledUI_obj, true);
-            Transform NB = GameObject.Find("NormalUIRoot").transform;
-            filedUI_Obj_ = NB.Find("FiledUI_obj(Clone)").GetComponent<FiledUI_obj_script>();
+            Transform uiRoot = GameObject.Find("NormalUIRoot").transform;
+            filedUI = uiRoot.Find("FiledUI_obj(Clone)").GetComponent<FiledUI_obj_script>();
         }
 
         Vector2 insPoint = Vector2.zero;
@@ -265,19 +265,19 @@ public class MapIns_script : MonoBehaviour
     /// <summary>
     /// 注入配置表
     /// </summary>
-    /// <param name="filed"></param>
-    void SetRoomScript(Room_script room_, EventPointCfg filed)
+    /// <param name="eventPoint"></param>
+    void SetRoomScript(Room_script room, EventPointCfg eventPoint)
     {
 
-        room_.eventPoint = filed;
+        room.eventPoint = eventPoint;
         // MonsterID is always the first entry of the comma list. An empty list gives one empty id,
         // not an error.
-        room_.MonIDs = filed.MonIDs.Trim().Split(',');
-        room_.MonsterID = room_.MonIDs[0];
-        room_.ParentScript = this;
-        room_.name = filed.BuiType + "_obj(Clone)";
+        room.MonIDs = eventPoint.MonIDs.Trim().Split(',');
+        room.MonsterID = room.MonIDs[0];
+        room.ParentScript = this;
+        room.name = eventPoint.BuiType + "_obj(Clone)";
         //根据信息加载不同图片
-        room_.SetSprite(filed.BuiType);
+        room.SetSprite(eventPoint.BuiType);
 
     }
 
@@ -287,8 +287,8 @@ public class MapIns_script : MonoBehaviour
         // The tip window is skipped when IsSaveTerr is set. The map data load above still runs
         // either way.
         if (UnitySingleton<Switch_script>.Instance.IsSaveTerr) return;
-        Transform TAB = GameObject.Find("NormalUIRoot/TerrUI_obj(Clone)").transform;
-        GameObject game = InsGame(UnitySingleton<Switch_script>.Instance.ResAccess_img, Vector2.zero, TAB);
+        Transform terrUi = GameObject.Find("NormalUIRoot/TerrUI_obj(Clone)").transform;
+        GameObject game = InsGame(UnitySingleton<Switch_script>.Instance.ResAccess_img, Vector2.zero, terrUi);
         game.GetComponent<Transform>().localPosition = Vector2.zero;
         // IsFrithg blocks player movement until either button closes the window and clears it.
         UnitySingleton<Switch_script>.Instance.IsFrithg = true;

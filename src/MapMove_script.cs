@@ -129,19 +129,19 @@ public class MapMove_script : MonoBehaviour
 
 
 
-        int BsIndex = UnitySingleton<Switch_script>.Instance.FinBaItIndex("4");
-        if (BsIndex != -1)
+        int fishIndex = UnitySingleton<Switch_script>.Instance.FinBaItIndex("4");
+        if (fishIndex != -1)
         {
-            UnitySingleton<Switch_script>.Instance.BagItemes[BsIndex].Amount -= UnitySingleton<Switch_script>.Instance.FoodConVal;
+            UnitySingleton<Switch_script>.Instance.BagItemes[fishIndex].Amount -= UnitySingleton<Switch_script>.Instance.FoodConVal;
             UnitySingleton<Switch_script>.Instance.BagRAM -= UnitySingleton<Switch_script>.Instance.FoodConVal;
             UnitySingleton<Switch_script>.Instance.BagRAM = UnitySingleton<Switch_script>.Instance.BagRAM < 0 ? 0 : UnitySingleton<Switch_script>.Instance.BagRAM;
             // Food may run down to -5 before death, and death never triggers on the start cell
             // itself. Having no food item at all kills the player at once.
-            if (UnitySingleton<Switch_script>.Instance.BagItemes[BsIndex].Amount <= -5 && thisPoint != RePoint)
+            if (UnitySingleton<Switch_script>.Instance.BagItemes[fishIndex].Amount <= -5 && thisPoint != RePoint)
             {
                 UnitySingleton<Switch_script>.Instance.IsFrithg = true;
                 UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.TataGaiView, true);
-                UnitySingleton<Switch_script>.Instance.BagItemes.RemoveAt(BsIndex);
+                UnitySingleton<Switch_script>.Instance.BagItemes.RemoveAt(fishIndex);
                 GameObject.Find("NormalUIRoot/TataGaiView(Clone)").GetComponent<TataGai_script>().FrightDefeat($"你饿死了。\n");
             }
         }
@@ -257,7 +257,7 @@ public class MapMove_script : MonoBehaviour
     void ContinueExit()
     {
         // Only a saved exit from a non-zero scene type restores the last position.
-        if ((int)UnitySingleton<DataManager>.Instance.exitGameData.sceneType != 0)
+        if (UnitySingleton<DataManager>.Instance.exitGameData.sceneType != SceneType.Null)
         {
             transform.position = new Vector2((float)UnitySingleton<DataManager>.Instance.exitGameData.PX, (float)UnitySingleton<DataManager>.Instance.exitGameData.PY);
         }

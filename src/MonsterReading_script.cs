@@ -20,7 +20,7 @@ public class MonsterReading_script : MonoBehaviour
     public Slider TargetHP_slider;
     public Text TargetHP_txt;
     public Transform Handle_img;
-    float numbn;
+    float StunTime;
     float Bleeding;
     float BleLoss;
     float BleSpa;
@@ -47,15 +47,10 @@ public class MonsterReading_script : MonoBehaviour
                 // gathers unscaled deltaTime, so a 5-second bleed hits about 4 or 5 times.
                 if (BleSpa >= 0.8f)
                 {
-                    MonsterHP_slider.value -=
-                    BleLoss
-                    ;
+                    MonsterHP_slider.value -= BleLoss;
                     MonsterHP_txt.text = MonsterHP_slider.value + "/" +
                         MonsterHP_slider.maxValue;
-                    Switch_script.Instance.BttleRecords(MonsterHP_slider.transform.GetChild(2),
-                "流血-"
-                    + BleLoss, Color.red,
-                    TextAnchor.MiddleLeft);
+                    Switch_script.Instance.BttleRecords(MonsterHP_slider.transform.GetChild(2), "流血-" + BleLoss, Color.red, TextAnchor.MiddleLeft);
                     // Death is asked after every bleed tick, because bleeding alone can bring the
                     // monster to zero.
                     frighting_.Death(false, MonsterHP_slider.value);
@@ -95,16 +90,16 @@ public class MonsterReading_script : MonoBehaviour
                     Destroy(Exceptxts[2].transform.parent.gameObject);
             }
             // A stunned monster returns before the skill bar step, so the bar is frozen while
-            // numbn is above zero.
-            if (numbn > 0)
+            // StunTime is above zero.
+            if (StunTime > 0)
             {
-                numbn -= Time.deltaTime * 1.3f;
-                Exceptxts[1].text = "眩晕:" + numbn.ToString("0.0");
+                StunTime -= Time.deltaTime * 1.3f;
+                Exceptxts[1].text = "眩晕:" + StunTime.ToString("0.0");
                 return;
             }
             else
             {
-                numbn = 0;
+                StunTime = 0;
                 if (Exceptxts[1] != null)
                     Destroy(Exceptxts[1].transform.parent.gameObject);
             }
@@ -148,11 +143,11 @@ public class MonsterReading_script : MonoBehaviour
         // AglPre must hold at least two comma-separated parts, and the second is read as this
         // monster's value for the dodge check. AddEffect is handed as-is to the hero's status
         // code.
-        float CritVal = float.Parse(My.AglPre.Trim().Split(',')[1]);
+        float HitVal = float.Parse(My.AglPre.Trim().Split(',')[1]);
         string[] EffectVal = My.AddEffect.Trim().Split(',');
         frighting_.SetMonAnima(0.25f);
         // 判断是否没有闪避
-        if (frighting_.IsDodge(Switch_script.Instance.DodgeVal, CritVal))
+        if (frighting_.IsDodge(Switch_script.Instance.DodgeVal, HitVal))
         {
             Switch_script.Instance.BttleRecords(Handle_img, "未命中",
                 Color.white, TextAnchor.MiddleLeft);
@@ -184,48 +179,48 @@ public class MonsterReading_script : MonoBehaviour
     /// <summary>
     /// 怪物附带的技能
     /// </summary>
-    /// <param name="str2"></param>
-    public void ExceStates(string[] str2)
+    /// <param name="effect"></param>
+    public void ExceStates(string[] effect)
     {
-        // The guard checks only for two entries, but every case reads str2[3]. Chance 0 means the
+        // The guard checks only for two entries, but every case reads effect[3]. Chance 0 means the
         // effect always applies; otherwise it applies when a roll of 1 to 100 is at or below the
         // chance.
-        if (str2.Length >= 2)
+        if (effect.Length >= 2)
         {
-            switch (str2[0])
+            switch (effect[0])
             {
                 case "流血":
-                    if (Random.Range(1, 101) <= int.Parse(str2[3])
-                        || int.Parse(str2[3]) == 0)
+                    if (Random.Range(1, 101) <= int.Parse(effect[3])
+                        || int.Parse(effect[3]) == 0)
                     {
                         // An icon is made only when the effect is not already active. Re-applying
                         // it only resets its numbers.
                         if (Bleeding == 0 && BleLoss == 0)
                             InsExcep_txt(Excep_txt, content, 0);
-                        BleLoss = Mathf.Round(float.Parse(str2[2]));
-                        Bleeding = float.Parse(str2[1]);
+                        BleLoss = Mathf.Round(float.Parse(effect[2]));
+                        Bleeding = float.Parse(effect[1]);
                     }
                     break;
                 case "眩晕":
-                    if (Random.Range(1, 101) <= int.Parse(str2[3])
-                        || int.Parse(str2[3]) == 0)
+                    if (Random.Range(1, 101) <= int.Parse(effect[3])
+                        || int.Parse(effect[3]) == 0)
                     {
-                        if (numbn == 0)
+                        if (StunTime == 0)
                             InsExcep_txt(Excep_txt, content, 1);
-                        numbn = float.Parse(str2[1]);
+                        StunTime = float.Parse(effect[1]);
                     }
                     break;
                 case "减攻":
-                    if (Random.Range(1, 101) <= int.Parse(str2[3])
-                        || int.Parse(str2[3]) == 0)
+                    if (Random.Range(1, 101) <= int.Parse(effect[3])
+                        || int.Parse(effect[3]) == 0)
                     {
                         if (RedATKtime == 0)
                             InsExcep_txt(Excep_txt, content, 2);
                         // Third field is a percentage cut from OATK, then truncated. OATK 37 with
                         // a 30 cut gives 25.9, which becomes 25.
-                        My.ATK = OATK - (OATK * float.Parse(str2[2]) / 100);
+                        My.ATK = OATK - (OATK * float.Parse(effect[2]) / 100);
                         My.ATK = (int)My.ATK;
-                        RedATKtime = float.Parse(str2[1]);
+                        RedATKtime = float.Parse(effect[1]);
                     }
                     break;
                 default:
@@ -235,7 +230,7 @@ public class MonsterReading_script : MonoBehaviour
     }
     public void ClearExceStates()
     {
-        numbn = 0;
+        StunTime = 0;
         Bleeding = 0;
         BleLoss = 0;
         BleSpa = 0;
@@ -251,15 +246,15 @@ public class MonsterReading_script : MonoBehaviour
     /// <summary>
     /// 怪物异常状态图标
     /// </summary>
-    /// <param name="game"></param>
-    /// <param name="tra"></param>
-    void InsExcep_txt(GameObject game, Transform tra, int index)
+    /// <param name="prefab"></param>
+    /// <param name="parent"></param>
+    void InsExcep_txt(GameObject prefab, Transform parent, int index)
     {
         // No icon is made once the monster's HP is at zero.
         if (MonsterHP_slider.value > 0)
         {
-            GameObject Excep = Instantiate(game);
-            Excep.transform.parent = tra;
+            GameObject Excep = Instantiate(prefab);
+            Excep.transform.parent = parent;
             Excep.transform.localScale = Vector3.one;
             Exceptxts[index] = Excep.GetComponentInChildren<Text>();
             Excep.GetComponentInChildren<Image>().sprite = ExcepSpries[index];
@@ -268,18 +263,17 @@ public class MonsterReading_script : MonoBehaviour
     /// <summary>
     /// 保证伤害至少为1
     /// </summary>
-    /// <param name="a"></param>
-    float OnlyOne(float a)
+    /// <param name="damage"></param>
+    float OnlyOne(float damage)
     {
         // Any damage of zero or less becomes 1, so each hit always costs at least one HP.
-        return a <= 0 ? 1 : a;
+        return damage <= 0 ? 1 : damage;
     }
     void NullEffect()
     {
         // Damage is attack minus the hero-side Preced and DeaATK values, floored at 1 by OnlyOne.
         // The same formula is worked out again for the battle record.
-        TargetHP_slider.value -=
-                            OnlyOne((float)My.ATK - Switch_script.Instance.Preced - frighting_.DeaATK);
+        TargetHP_slider.value -= OnlyOne((float)My.ATK - Switch_script.Instance.Preced - frighting_.DeaATK);
 
         TargetHP_txt.text = TargetHP_slider.value + "/" + TargetHP_slider.maxValue;
 
@@ -294,12 +288,12 @@ public class MonsterReading_script : MonoBehaviour
     /// </summary>
     public bool MonsterSkill(string skillName, float HP)
     {
-        string[] str = skillName.Split(';');
-        for (int i = 0; i < str.Length; i++)
+        string[] skills = skillName.Split(';');
+        for (int i = 0; i < skills.Length; i++)
         {
-            if (str[i] == "")
+            if (skills[i] == "")
                 continue;
-            switch (str[i])
+            switch (skills[i])
             {
                 case "时光回溯":
                 case "重生":
@@ -310,7 +304,7 @@ public class MonsterReading_script : MonoBehaviour
                         Reado = true;
                         frighting_.onReading = false;
                         Switch_script.Instance.BttleRecords(frighting_.ParentScript.transform, My.Name
-                            + "使用了" + str[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
+                            + "使用了" + skills[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
                         frighting_.MonAnima.SetFloat("Status", 0);
                         ReHPtimer = MonsterHP_slider.maxValue;
                         return true;
@@ -325,7 +319,7 @@ public class MonsterReading_script : MonoBehaviour
                         frighting_.onReading = false;
                         frighting_.DeaDEF = (float)My.ATK / 2;
                         Switch_script.Instance.BttleRecords(frighting_.ParentScript.transform, My.Name
-                                + "使用了" + str[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
+                                + "使用了" + skills[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
                         frighting_.onReading = true;
                         return true;
                     }
@@ -354,7 +348,7 @@ public class MonsterReading_script : MonoBehaviour
                             }
                         }
                         Switch_script.Instance.BttleRecords(frighting_.ParentScript.transform, My.Name
-                                + "使用了" + str[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
+                                + "使用了" + skills[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
                         frighting_.onReading = true;
                         return true;
                     }

@@ -10,9 +10,9 @@ public class MoveIcon_script : MonoBehaviour
     /// <summary>
     /// Keeps the mover so the animation end event can re-enable its movement.
     /// </summary>
-    public void PlayAnima(MapMove_script mapMove_)
+    public void PlayAnima(MapMove_script mapMove)
     {
-        move_Script = mapMove_;
+        move_Script = mapMove;
         gameObject.SetActive(true);
     }
 

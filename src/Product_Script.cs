@@ -98,11 +98,11 @@ public class Product_Script : MonoBehaviour
             Buy_btn.onClick.RemoveAllListeners();
             Buy_btn.onClick.AddListener(() =>
             {
-                GetRiskder();
+                GetRisker();
             });
         }
     }
-    void GetRiskder()
+    void GetRisker()
     {
         AudioManager.Instance.PlayEffectMusic("click");
         if (DataManager.Instance.userData.packeageData["1"] >= Price)

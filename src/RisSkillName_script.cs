@@ -86,11 +86,11 @@ public class RisSkillName_script : MonoBehaviour
     {
         // The monster's agility is the first comma-separated field of AglPre. The hit value passed
         // in is one more than HitVal.
-        float ag = float.Parse(frighting_.FrigMonster.AglPre.ToString().Trim().Split(',')[0]);
+        float agility = float.Parse(frighting_.FrigMonster.AglPre.ToString().Trim().Split(',')[0]);
         // In AddEffect_2, str[0] is the effect keyword, str[2] the amount or multiplier and str[3]
         // the 暴击 chance. 回复 never misses and never changes the monster animation.
         string[] str = My.AddEffect_2.Trim().Split(',');
-        if (frighting_.IsDodge(ag, UnitySingleton<Switch_script>.Instance.HitVal+1) &&str[0]!="回复"  )
+        if (frighting_.IsDodge(agility, UnitySingleton<Switch_script>.Instance.HitVal+1) &&str[0]!="回复"  )
         {
             UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "未命中", Color.white, TextAnchor.MiddleLeft);
             // A miss still restarts the cooldown.
@@ -109,7 +109,7 @@ public class RisSkillName_script : MonoBehaviour
                 Healing(str);
                 break;
             case "吸血":
-                Absord(str);
+                Absorb(str);
                 break;
             case "暴击":
                 Blast(str);
@@ -152,7 +152,7 @@ public class RisSkillName_script : MonoBehaviour
         UnitySingleton<Switch_script>.Instance.BttleRecords(frighting_.RiskerHP_slid.transform, "+" + str2[2], Color.green, TextAnchor.MiddleLeft);
         SkillName_slider.value = (float)My.CD;
     }
-    void Absord(string[] str2)
+    void Absorb(string[] str2)
     {
         TargetHP_slider.value -= (My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) - frighting_.DeaDEF;
         frighting_.RiskerHP_slid.value += float.Parse(str2[2]);
@@ -165,17 +165,17 @@ public class RisSkillName_script : MonoBehaviour
     }
     void Blast(string[] str2)
     {
-        float Numbers = 1;
+        float multiplier = 1;
         // The integer roll is 2..101. The crit applies when the roll is at or below str[3], or
         // always when str[3] is 0. With str[3] = 30, 29 of 100 rolls crit.
         if (Random.Range(2, 102) <= float.Parse(str2[3])||float.Parse(str2[3])==0)
         {
-            Numbers = float.Parse(str2[2]);
+            multiplier = float.Parse(str2[2]);
         }
         // The multiplier scales attack before defense is taken off: (20 + 5) × 1.5 − 3 = 34.5.
-        TargetHP_slider.value -= ((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) * Numbers) - frighting_.DeaDEF;
+        TargetHP_slider.value -= ((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) * multiplier) - frighting_.DeaDEF;
         TargetHP_txt.text = TargetHP_slider.value + "/" + TargetHP_slider.maxValue;
-        UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "-" + (((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) * Numbers) - frighting_.DeaDEF), Color.red, TextAnchor.MiddleLeft);
+        UnitySingleton<Switch_script>.Instance.BttleRecords(Handle_img, "-" + (((My.ATK + UnitySingleton<Switch_script>.Instance.ATKUP) * multiplier) - frighting_.DeaDEF), Color.red, TextAnchor.MiddleLeft);
         frighting_.Death(false, TargetHP_slider.value);
         SkillName_slider.value = (float)My.CD;
     }

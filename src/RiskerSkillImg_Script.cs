@@ -17,16 +17,16 @@ public class RiskerSkillImg_Script : MonoBehaviour
         riskerCfg = risker;
         // IconIndex is "circle,icon,fill" sprite indexes. Any empty field becomes a random 0 to 5,
         // so each sprite array needs at least six entries for that case.
-        string[] str = riskerCfg.IconIndex.Trim().Split(',');
-        for (int i = 0; i < str.Length; i++)
+        string[] indexes = riskerCfg.IconIndex.Trim().Split(',');
+        for (int i = 0; i < indexes.Length; i++)
         {
-            if (str[i] == "")
+            if (indexes[i] == "")
             {
-                str[i] = Random.Range(0, 6).ToString();
+                indexes[i] = Random.Range(0, 6).ToString();
             }
         }
-        // Needs at least three fields; a shorter IconIndex fails at str[1] or str[2].
-        SetImg(int.Parse(str[0]), int.Parse(str[1]), int.Parse(str[2]));
+        // Needs at least three fields; a shorter IconIndex fails at indexes[1] or indexes[2].
+        SetImg(int.Parse(indexes[0]), int.Parse(indexes[1]), int.Parse(indexes[2]));
     }
     /// <summary>
     /// 设置图片
@@ -38,10 +38,10 @@ public class RiskerSkillImg_Script : MonoBehaviour
     /// <summary>
     /// 设置图片
     /// </summary>
-    void SetImg(int i0, int i1, int i2)
+    void SetImg(int circleIndex, int iconIndex, int fillIndex)
     {
-        SetImg(Circle_img, Circles[i0]);
-        SetImg(SkillIcon_img, Skillcon[i1]);
-        SetImg(Fill_img, Fills[i2]);
+        SetImg(Circle_img, Circles[circleIndex]);
+        SetImg(SkillIcon_img, Skillcon[iconIndex]);
+        SetImg(Fill_img, Fills[fillIndex]);
     }
 }

@@ -32,8 +32,7 @@ public class Risker_obj_script : MonoBehaviour
                 {
                     HP_slider.value -= BleLoss;
                     HP_txt.text = HP_slider.value + "/" + HP_slider.maxValue;
-                    Switch_script.Instance.BttleRecords(Handle_img, "-" +
-                        BleLoss, Color.red, TextAnchor.MiddleLeft);
+                    Switch_script.Instance.BttleRecords(Handle_img, "-" + BleLoss, Color.red, TextAnchor.MiddleLeft);
                     frighting_.Death(true, HP_slider.value);
                     BleSpa = 0;
                 }
@@ -52,24 +51,24 @@ public class Risker_obj_script : MonoBehaviour
             }
         }
     }
-    public void ExceStates(string[] str2)
+    public void ExceStates(string[] effect)
     {
-        // Effects other than 流血 are ignored here. str2 needs four fields, because the chance is
-        // read from str2[3].
-        if (str2.Length >= 2)
+        // Effects other than 流血 are ignored here. effect needs four fields, because the chance is
+        // read from effect[3].
+        if (effect.Length >= 2)
         {
-            switch (str2[0])
+            switch (effect[0])
             {
                 case "流血":
-                    if (Random.Range(1, 101) <= int.Parse(str2[3])
-                        || int.Parse(str2[3]) == 0)
+                    if (Random.Range(1, 101) <= int.Parse(effect[3])
+                        || int.Parse(effect[3]) == 0)
                     {
                         // A new icon only when no bleed is running. A fresh bleed replaces the
                         // damage and resets the duration; they do not add up.
                         if (Bleeding == 0 && BleLoss == 0)
                             InsExcep_txt(Excep_txt, Content, 0);
-                        BleLoss = float.Parse(str2[2]);
-                        Bleeding = float.Parse(str2[1]);
+                        BleLoss = float.Parse(effect[2]);
+                        Bleeding = float.Parse(effect[1]);
                     }
                     break;
                 default:
@@ -80,13 +79,13 @@ public class Risker_obj_script : MonoBehaviour
     /// <summary>
     /// 怪物异常状态图标
     /// </summary>
-    /// <param name="game"></param>
-    /// <param name="tra"></param>
-    void InsExcep_txt(GameObject game, Transform tra, int index)
+    /// <param name="prefab"></param>
+    /// <param name="parent"></param>
+    void InsExcep_txt(GameObject prefab, Transform parent, int index)
     {
         // Unlike the monster version, the icon is made no matter what HP is.
-        GameObject Excep = Instantiate(game);
-        Excep.transform.parent = tra;
+        GameObject Excep = Instantiate(prefab);
+        Excep.transform.parent = parent;
         Excep.transform.localScale = Vector3.one;
         Exceptxts[index] = Excep.GetComponentInChildren<Text>();
         Excep.GetComponentInChildren<Image>().sprite = ExcepSpries[index];

@@ -47,10 +47,10 @@ public class Room_script : MonoBehaviour
         ThisText_txt.text = eventPoint.PointName;
         // Each channel is capped at 0.8 so the random name colour never reaches pure white, which
         // IsClear uses to mark a cleared node.
-        float randomR1 = UnityEngine.Random.Range(0f, 0.8f);
-        float rondomG1 = UnityEngine.Random.Range(0f, 0.8f);
-        float rondomB1 = UnityEngine.Random.Range(0f, 0.8f);
-        ThisText_txt.color = new Color(randomR1, rondomG1, rondomB1);
+        float randomR = UnityEngine.Random.Range(0f, 0.8f);
+        float randomG = UnityEngine.Random.Range(0f, 0.8f);
+        float randomB = UnityEngine.Random.Range(0f, 0.8f);
+        ThisText_txt.color = new Color(randomR, randomG, randomB);
         // IsPass and eventPoint must be assigned between Awake and Start, or the name and cleared
         // state read stale values.
         if (IsPass)
@@ -129,10 +129,10 @@ public class Room_script : MonoBehaviour
         UiManager.Instance.ShowUI(E_UIID.TataGaiView, true);
         // ShowUI must have created the view before this lookup, since it searches for the
         // "(Clone)" instance by name.
-        TataGai_script tataGai_ = GameObject.Find("NormalUIRoot").transform.Find("TataGaiView(Clone)").GetComponent<TataGai_script>();
-        tataGai_.BuiType = ThisType;
-        tataGai_.SetClimate(eventPoint.PointText, eventPoint.PointName, MonIDindex.ToString());
-        tataGai_.SetFrighting(MonsterID, this);
+        TataGai_script tataGai = GameObject.Find("NormalUIRoot").transform.Find("TataGaiView(Clone)").GetComponent<TataGai_script>();
+        tataGai.BuiType = ThisType;
+        tataGai.SetClimate(eventPoint.PointText, eventPoint.PointName, MonIDindex.ToString());
+        tataGai.SetFrighting(MonsterID, this);
         // The flag is raised after the view is filled; Plunder and ResAccess raise it too.
         Switch_script.Instance.IsFrithg = true;
     }
@@ -153,8 +153,8 @@ public class Room_script : MonoBehaviour
                     // Key is map number then x then y concatenated with no separator, e.g. map 3
                     // at (1.5, 2) gives "31.52"; the same key must be used wherever points are
                     // saved.
-                    string c_1 = DataManager.Instance.userData.Close.ToString() + this.transform.position.x.ToString() + this.transform.position.y.ToString();
-                    if (DataManager.Instance.TerrPointData.pointDatas.Contains(c_1))
+                    string pointKey = DataManager.Instance.userData.Close.ToString() + this.transform.position.x.ToString() + this.transform.position.y.ToString();
+                    if (DataManager.Instance.TerrPointData.pointDatas.Contains(pointKey))
                     {
                         IsPass = true;
                         gameObject.GetComponent<SpriteRenderer>().sprite = Clearsorites[Sindex];
@@ -170,8 +170,8 @@ public class Room_script : MonoBehaviour
             {
                 if (!IsPass)
                 {
-                    string c = DataManager.Instance.userData.Close.ToString() + this.transform.position.x.ToString() + this.transform.position.y.ToString();
-                    if (DataManager.Instance.PointData.pointDatas.Contains(c))
+                    string pointKey = DataManager.Instance.userData.Close.ToString() + this.transform.position.x.ToString() + this.transform.position.y.ToString();
+                    if (DataManager.Instance.PointData.pointDatas.Contains(pointKey))
                     {
 
                         IsPass = true;
@@ -196,7 +196,7 @@ public class Room_script : MonoBehaviour
         {
             Switch_script.Instance.IsFrithg = true;
             UiManager.Instance.ShowUI(E_UIID.TataGaiView, true);
-            TataGai_script tataGai_ = GameObject.Find("NormalUIRoot").transform.Find("TataGaiView(Clone)").GetComponent<TataGai_script>();
+            TataGai_script tataGai = GameObject.Find("NormalUIRoot").transform.Find("TataGaiView(Clone)").GetComponent<TataGai_script>();
             // The nested call returns at once because IsPlunder is true, so the recursion is one
             // level deep.
             if (!Switch_script.Instance.IsTerrScene)
@@ -210,25 +210,25 @@ public class Room_script : MonoBehaviour
                 // entry and no item is given; the node is reset to full colour and set as the
                 // view's trigger.
                 case BuiType.Cemetery:
-                    Plunder2(tataGai_, "", eventPoint.ClearText);
+                    Plunder2(tataGai, "", eventPoint.ClearText);
                     IsPlunder = false;
                     gameObject.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1);
-                    tataGai_.FrightingScript.TriggerScript = this;
-                    tataGai_.FrightingScript.Describe_txt.text = "";
+                    tataGai.FrightingScript.TriggerScript = this;
+                    tataGai.FrightingScript.Describe_txt.text = "";
                     break;
                 case BuiType.Shops:
-                    Plunder2(tataGai_, "", eventPoint.ClearText);
+                    Plunder2(tataGai, "", eventPoint.ClearText);
                     IsPlunder = false;
                     gameObject.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1);
-                    tataGai_.FrightingScript.TriggerScript = this;
-                    tataGai_.FrightingScript.Describe_txt.text = "";
+                    tataGai.FrightingScript.TriggerScript = this;
+                    tataGai.FrightingScript.Describe_txt.text = "";
                     break;
                 case BuiType.DiffusePoint:
-                    Plunder2(tataGai_, "", eventPoint.ClearText);
+                    Plunder2(tataGai, "", eventPoint.ClearText);
                     IsPlunder = false;
                     gameObject.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1);
-                    tataGai_.FrightingScript.TriggerScript = this;
-                    tataGai_.FrightingScript.Describe_txt.text = "";
+                    tataGai.FrightingScript.TriggerScript = this;
+                    tataGai.FrightingScript.Describe_txt.text = "";
                     break;
                 case BuiType.ShirenPoint:
                     break;
@@ -237,7 +237,7 @@ public class Room_script : MonoBehaviour
                 // again.
                 case BuiType.LeatherPoint:
                 default:
-                    Plunder2(tataGai_, eventPoint.ClearItem, eventPoint.ClearText);
+                    Plunder2(tataGai, eventPoint.ClearItem, eventPoint.ClearText);
                     break;
             }
         }
@@ -265,12 +265,12 @@ public class Room_script : MonoBehaviour
     /// Moves to the monster at MonIDindex and by default opens the fight view; an out-of-range
     /// index or null list is swallowed and leaves MonsterID unchanged.
     /// </summary>
-    public void SetLevel(bool istai=true)    //换一个怪
+    public void SetLevel(bool openView=true)    //换一个怪
     {
         try 
         {
             MonsterID = MonIDs[MonIDindex].Trim();
-            if(istai)
+            if(openView)
             TataGai();
         }
         catch (Exception)
@@ -281,36 +281,35 @@ public class Room_script : MonoBehaviour
     /// <summary>
     /// Itemid is a comma list of item ids; an empty string yields one empty entry.
     /// </summary>
-    private void Plunder2(TataGai_script tataGai_, string Itemid, string EnvDescri)  //拾取事件
+    private void Plunder2(TataGai_script tataGai, string Itemid, string EnvDescri)  //拾取事件
     {
         string[] items = Itemid.Trim().Split(',');
         // On the terrain scene only the first item is shown as an hourly yield from its level;
         // elsewhere every id becomes one bag item of count 1.
         if (Switch_script.Instance.IsTerrScene)
         {
-            tataGai_.FrigorLeaveScript.MonNumber_txt.text = eventPoint.PointName;
-            tataGai_.FrigorLeaveScript.Envi_txt.text = EnvDescri;
+            tataGai.FrigorLeaveScript.MonNumber_txt.text = eventPoint.PointName;
+            tataGai.FrigorLeaveScript.Envi_txt.text = EnvDescri;
             string name = CfgController.Instance.ReadItemCfg(items[0]).Name;
             // With an empty Itemid, items[0] is the empty string, so this lookup receives "".
             int DropNumber = ReitemAmount(CfgController.Instance.ReadItemCfg(items[0]).Level);
-            tataGai_.FrigorLeaveScript.Describe_txt.text = name + DropNumber + "/小时";
-            tataGai_.FrigorLeaveScript.Fright_btn.gameObject.SetActive(false);
+            tataGai.FrigorLeaveScript.Describe_txt.text = name + DropNumber + "/小时";
+            tataGai.FrigorLeaveScript.Fright_btn.gameObject.SetActive(false);
         }
         else
         {
-            tataGai_.BuiType = ThisType;
-            tataGai_.FrightingScript.MFDItem = new BagItem[items.Length];
+            tataGai.BuiType = ThisType;
+            tataGai.FrightingScript.MFDItem = new BagItem[items.Length];
             for (int i = 0; i < items.Length; i++)
             {
                 // Empty entries leave a null slot, so MFDItem may contain nulls at the positions
                 // of blank ids.
                 if (items[i] != "")
                 {
-                    BagItem thisitem = new BagItem(items[i], CfgController.Instance.ReadItemCfg(items[i]).Name, 1);
-                    tataGai_.FrightingScript.MFDItem[i] = thisitem;
+                    tataGai.FrightingScript.MFDItem[i] = new BagItem(items[i], CfgController.Instance.ReadItemCfg(items[i]).Name, 1);
                 }
             }
-            tataGai_.SetClimate(EnvDescri, eventPoint.PointName, "");
+            tataGai.SetClimate(EnvDescri, eventPoint.PointName, "");
         }
     }
     /// <summary>
@@ -427,12 +426,12 @@ public class Room_script : MonoBehaviour
         }
     }
     /// <summary>
-    /// str1 must match a BuiType name exactly, or Enum.Parse throws before any state changes.
+    /// typeName must match a BuiType name exactly, or Enum.Parse throws before any state changes.
     /// </summary>
-    public void SetSprite(string str1)
+    public void SetSprite(string typeName)
     {
-        BuiType tyeps = (BuiType)Enum.Parse(typeof(BuiType), str1);
-        switch (tyeps)
+        BuiType type = (BuiType)Enum.Parse(typeof(BuiType), typeName);
+        switch (type)
         {
             case BuiType.Room:
                 Sindex=17;
@@ -713,10 +712,10 @@ public class Room_script : MonoBehaviour
             // For a type with no case, Sindex keeps its previous value (0 if never set) and the
             // sprite still updates.
             default:
-                Debug.Log("没有的类型" + tyeps);
+                Debug.Log("没有的类型" + type);
                 break;
         }
-        ThisType = tyeps;
+        ThisType = type;
         gameObject.GetComponent<SpriteRenderer>().sprite = sprites[Sindex];
 
     }

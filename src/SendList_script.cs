@@ -35,18 +35,18 @@ public class SendList_script : MonoBehaviour
     /// </summary>
     public void InsSendPoint()
     {
-        int[] str = SetUnLockClosee();
-        for (int i = 0; i < str.Length; i++)
+        int[] stages = SetUnLockClosee();
+        for (int i = 0; i < stages.Length; i++)
         {
             // Zero entries are unfilled slots in the 10-slot array.
-            if(str[i]!=0)
+            if(stages[i]!=0)
             {
                 GameObject obj = Instantiate(Button);
                 obj.transform.parent = Content_tra;
                 obj.transform.localScale = Vector3.one;
-                obj.name = "Point_" + str[i];
+                obj.name = "Point_" + stages[i];
                 // Child 1 is shown only on the button of the stage the player is on now.
-                if (str[i] == UnitySingleton<DataManager>.Instance.userData.Close)
+                if (stages[i] == UnitySingleton<DataManager>.Instance.userData.Close)
                 {
                     obj.transform.GetChild(1).gameObject.SetActive(true);
                 }
@@ -55,12 +55,12 @@ public class SendList_script : MonoBehaviour
                     obj.transform.GetChild(1).gameObject.SetActive(false);
                 }
                 
-                obj.GetComponentInChildren<Text>().text = str[i] + "." + UnitySingleton<Switch_script>.Instance.FiledName[str[i]];
+                obj.GetComponentInChildren<Text>().text = stages[i] + "." + UnitySingleton<Switch_script>.Instance.FiledName[stages[i]];
                 obj.GetComponent<Button>().onClick.AddListener(() => {
                     UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
                     // Only the last character of "Point_N" is read, e.g. "Point_3" gives 3.
-                    int Mapoint = int.Parse(obj.name.Substring(obj.name.Length - 1, 1));
-                    UnitySingleton<DataManager>.Instance.userData.Close = Mapoint;
+                    int stage = int.Parse(obj.name.Substring(obj.name.Length - 1, 1));
+                    UnitySingleton<DataManager>.Instance.userData.Close = stage;
                     UnitySingleton<DataManager>.Instance.SaveUserData();
                     CloseItem(Content_tra);
                     ParentScript.CloseAnReset();
@@ -81,9 +81,9 @@ public class SendList_script : MonoBehaviour
     int[] SetUnLockClosee()
     {
         UnitySingleton<DataManager>.Instance.LoadMapData(0);
-        int str, j, p;
+        int stage, j, p;
         p = j = 0;
-        int[] Number = new int[10];
+        int[] stages = new int[10];
 
         
         //获取解锁的最大关卡
@@ -91,12 +91,12 @@ public class SendList_script : MonoBehaviour
         {
             for (int i = 0; i < UnitySingleton<DataManager>.Instance.MapData.pointDatas.Count; i++)
             {
-                str = int.Parse(UnitySingleton<DataManager>.Instance.MapData.pointDatas[i].Substring(0, 1));
+                stage = int.Parse(UnitySingleton<DataManager>.Instance.MapData.pointDatas[i].Substring(0, 1));
                 
-                if (Number[j] != str && Number[p] <str)
+                if (stages[j] != stage && stages[p] <stage)
                 {
                     //存储有多少不同得数字
-                    Number[j] = str;
+                    stages[j] = stage;
 
                     //用于储存上一个数字在数组中的位置
                     p = j;
@@ -110,7 +110,7 @@ public class SendList_script : MonoBehaviour
         {
             Debug.Log("没有地图数据");
         }
-        return Number;
+        return stages;
 
     }
 

@@ -43,7 +43,7 @@ public class Shops_Script : MonoBehaviour {
     public void Show()
     {
         this.gameObject.SetActive(true);
-        string str = "";
+        string keyword = "";
         // ClearItem is a comma list where a word selects the category and the numbers after it are
         // ids. For example, "ITEM,1,2,RISKER,5" gives two items and one risker.
         string[] res = ParentScript.FrightingScript.TriggerScript.eventPoint.ClearItem.Split(',');//读出奖励关键字
@@ -54,46 +54,46 @@ public class Shops_Script : MonoBehaviour {
                 // A failed parse marks the token as a keyword. The catch stores it upper-cased as
                 // the current category.
                 int j = int.Parse(res[i]);
-                if (str == "ITEM")
+                if (keyword == "ITEM")
                 {
-                    GameObject diY = Instantiate(Product_obj);//生成预料体
-                    diY.transform.parent = Content;//定义父物体
-                    diY.transform.localScale = Vector3.one;
-                    diY.GetComponent<Product_Script>().Setitem(res[i]);
+                    GameObject product = Instantiate(Product_obj);//生成预料体
+                    product.transform.parent = Content;//定义父物体
+                    product.transform.localScale = Vector3.one;
+                    product.GetComponent<Product_Script>().Setitem(res[i]);
                 }
-                else if (str == "RISKER")
+                else if (keyword == "RISKER")
                 {
                     if (res[i].ToUpper() == "RISKER")
                     {
                         continue;
                     }
-                    GameObject diY = Instantiate(Product_obj);
-                    diY.transform.parent = Content;
-                    diY.transform.localScale = Vector3.one;
-                    diY.GetComponent<Product_Script>().SetRisker(res[i]);
+                    GameObject product = Instantiate(Product_obj);
+                    product.transform.parent = Content;
+                    product.transform.localScale = Vector3.one;
+                    product.GetComponent<Product_Script>().SetRisker(res[i]);
                 }
-                else if (str == "TALEN")
+                else if (keyword == "TALEN")
                 {
                     if (res[i].ToUpper() == "RISKER")
                     {
                         continue;
                     }
-                    GameObject diY = Instantiate(Product_obj);
-                    diY.transform.parent = Content;
-                    diY.transform.localScale = Vector3.one;
-                    diY.GetComponent<Product_Script>().SetTalen(res[i]);
+                    GameObject product = Instantiate(Product_obj);
+                    product.transform.parent = Content;
+                    product.transform.localScale = Vector3.one;
+                    product.GetComponent<Product_Script>().SetTalen(res[i]);
                 }
                 else
                 {
                     // A number that comes before any keyword, or under an unknown one, is only
                     // logged.
-                    Debug.Log("没有这个关键字：" + str);
+                    Debug.Log("没有这个关键字：" + keyword);
                 }
 
             }
             catch (System.Exception)
             {
-                str = res[i].ToUpper();
+                keyword = res[i].ToUpper();
             }
 
         }

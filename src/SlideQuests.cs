@@ -31,11 +31,11 @@ public class SlideQuests : UnitySingleton<SlideQuests>
             case "快递":
                 // Adding the same id twice lists it twice and gives a second item.
                 TasksType.Courier.Add(id);
-                string asdk = CfgController.Instance.ReadBranchTask(id).MissionProps;
-                if (DataManager.Instance.userData.packeageData.ContainsKey(asdk))
-                    DataManager.Instance.userData.packeageData[asdk]++;
+                string missionItem = CfgController.Instance.ReadBranchTask(id).MissionProps;
+                if (DataManager.Instance.userData.packeageData.ContainsKey(missionItem))
+                    DataManager.Instance.userData.packeageData[missionItem]++;
                 else
-                    DataManager.Instance.userData.packeageData.Add(asdk,1);
+                    DataManager.Instance.userData.packeageData.Add(missionItem,1);
                 break;
             case "收集":
                 TasksType.Collect.Add(id);
@@ -84,10 +84,10 @@ public class SlideQuests : UnitySingleton<SlideQuests>
             string[] cond = CfgController.Instance.ReadBranchTask(TasksType.Courier[i]).Condtitons.Trim().Split(',');
             if (int.Parse(cond[0]) == DataManager.Instance.userData.Close)//若是当前地图
             {
-                Vector2 requ = new Vector2(float.Parse(cond[1]), float.Parse(cond[2]));
+                Vector2 courierPoint = new Vector2(float.Parse(cond[1]), float.Parse(cond[2]));
                 // Vector2 equality is approximate, so the point must match the config to within a
                 // very small tolerance.
-                if (thisPoint == requ)//若为快递地点
+                if (thisPoint == courierPoint)//若为快递地点
                 {
                     string MissionProps = CfgController.Instance.ReadBranchTask(TasksType.Courier[i]).MissionProps;
                     if (DataManager.Instance.userData.packeageData.ContainsKey(MissionProps))
@@ -125,24 +125,24 @@ public class SlideQuests : UnitySingleton<SlideQuests>
         for (int k = 0; k < TasksType.Collect.Count; k++)
         {
             string CollectComp = CfgController.Instance.ReadBranchTask(TasksType.Collect[k]).Condtitons.Trim();
-            string[] sbs = CollectComp.Split(';');
+            string[] pairs = CollectComp.Split(';');
             List<string> items = new List<string>();
-            List<int> Ints = new List<int>();
-            for (int i = 0; i < sbs.Length; i++)
+            List<int> counts = new List<int>();
+            for (int i = 0; i < pairs.Length; i++)
             {
-                string[] item = sbs[i].Trim().Split(',');
+                string[] item = pairs[i].Trim().Split(',');
                 items.Add(item[0]);
-                Ints.Add(int.Parse(item[1]));
+                counts.Add(int.Parse(item[1]));
                 if (!Switch_script.Instance.PlayerHaveItem(item[0], int.Parse(item[1])))
                 {
                     // The first item short stops the check for this quest without taking anything.
                     break;
                 }
-                if (i + 1 == sbs.Length)
+                if (i + 1 == pairs.Length)
                 {
                     for (int j = 0; j < items.Count; j++)
                     {
-                        DataManager.Instance.userData.packeageData[items[j]] -= Ints[j];
+                        DataManager.Instance.userData.packeageData[items[j]] -= counts[j];
                     }
                     TaskComplete(CfgController.Instance.ReadBranchTask(TasksType.Collect[k]));
                     // The next quest moves into index k, so k is stepped back to check it.
@@ -160,10 +160,10 @@ public class SlideQuests : UnitySingleton<SlideQuests>
         string str = "";
         if (Comp.IndexOf(';') != -1)
         {
-            string[] sbs = Comp.Trim().Split(';');
-            for (int i = 0; i < sbs.Length; i++)
+            string[] pairs = Comp.Trim().Split(';');
+            for (int i = 0; i < pairs.Length; i++)
             {
-                string[] item = sbs[i].Trim().Split(',');
+                string[] item = pairs[i].Trim().Split(',');
                 // A reward item never held gets its key first.
                 if (!DataManager.Instance.userData.packeageData.ContainsKey(item[0])) DataManager.Instance.userData.packeageData.Add(item[0], 0);
                 DataManager.Instance.userData.packeageData[item[0]] += int.Parse(item[1]);

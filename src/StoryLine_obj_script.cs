@@ -171,10 +171,10 @@ public class StoryLine_obj_script : BaseUi
             // Compensation is read as entries separated by ';', each "itemId,count". An empty or
             // trailing ';' yields an entry with no ',', so valArr[1] throws
             // IndexOutOfRangeException and the rest of the reward list is never appended.
-            string[] taskArr = Task.Compensation.Trim().Split(';');
-            foreach (string task in taskArr)
+            string[] rewardArr = Task.Compensation.Trim().Split(';');
+            foreach (string reward in rewardArr)
             {
-                string[] valArr = task.Split(',');
+                string[] valArr = reward.Split(',');
                 Contents_txt.text += Singleton<CfgController>.Instance.ReadItemCfg(valArr[0]).Name + "X" + valArr[1] + "\n";
             }
 
@@ -185,9 +185,9 @@ public class StoryLine_obj_script : BaseUi
         }
     }
 
-    private void Chapter1(int sction)
+    private void Chapter1(int section)
     {
-        switch (sction)
+        switch (section)
         {
             case 1:
                 ScriptCfg scriptCfg = Singleton<CfgController>.Instance.ReadScript("2");

@@ -89,17 +89,17 @@ public class Switch_script : UnitySingleton<Switch_script>
         // are ignored.
         for (int i = 1; i <= Singleton<CfgController>.Instance.dicRisker.Count; i++)
         {
-            string riskide = (i).ToString();
-            if (keyValues.ContainsKey(riskide))
+            string riskerId = (i).ToString();
+            if (keyValues.ContainsKey(riskerId))
             {
-                if (keyValues[riskide] == 0)
+                if (keyValues[riskerId] == 0)
                 {
                     continue;
                 }
                 // A count of 2 places two copies of that adventurer in consecutive free slots.
-                for (int k = 0; k < keyValues[riskide]; k++)
+                for (int k = 0; k < keyValues[riskerId]; k++)
                 {
-                    SetRiskers(riskide);
+                    SetRiskers(riskerId);
                 }
             }
         }
@@ -521,10 +521,10 @@ public class Switch_script : UnitySingleton<Switch_script>
     /// </summary>
     public void WhitePotion()
     {
-        int xue = Singleton<CfgController>.Instance.ReadMonster("46").HP;
+        int hp = Singleton<CfgController>.Instance.ReadMonster("46").HP;
         // Raises the HP of monster "46" by 10% using integer division, e.g. 95 becomes 104. The
         // config entries are changed in place, so each call stacks another 10% on top.
-        Singleton<CfgController>.Instance.ReadMonster("46").HP += xue*10/100;
+        Singleton<CfgController>.Instance.ReadMonster("46").HP += hp*10/100;
         for (int i = 33; i < 46; i++)
         {
             // Ids 33 to 45 gain the name prefix and +10 attack on every call, so repeated use
@@ -602,12 +602,12 @@ public class Switch_script : UnitySingleton<Switch_script>
     /// <summary>
     /// True only when the object exists and is itself active; an inactive parent is not checked.
     /// </summary>
-    public bool FindObj(string paths)
+    public bool FindObj(string path)
     {
-        GameObject gameObject = GameObject.Find(paths);
-        if (gameObject != null)
+        GameObject found = GameObject.Find(path);
+        if (found != null)
         {
-            if (gameObject.activeSelf)
+            if (found.activeSelf)
             {
                 return true;
             }

@@ -175,25 +175,25 @@ public class TataGai_script : BaseUi {
     /// 设置气候
     /// </summary>
     /// <param name="envi">状况</param>
-    /// <param name="plana">地图名</param>
+    /// <param name="mapName">地图名</param>
     /// <param name="floor">层数</param>
-    public void SetClimate(string envi,string plana,string floor="")
+    public void SetClimate(string envi,string mapName,string floor="")
     {
         
         FrigorLeaveScript.SetEnvi(envi);
         if (floor!="")
         {
-            FrigorLeaveScript.MonNumber_txt.text = plana + "第(" + floor + ")层";
-            // Floor "0" shows only the map name. Floor "2" shows plana + "第(2)层".
+            FrigorLeaveScript.MonNumber_txt.text = mapName + "第(" + floor + ")层";
+            // Floor "0" shows only the map name. Floor "2" shows mapName + "第(2)层".
             if(floor=="0")
             {
-                FrigorLeaveScript.MonNumber_txt.text = plana;
+                FrigorLeaveScript.MonNumber_txt.text = mapName;
             }
         }
         else
         {
             
-            FrigorLeaveScript.MonNumber_txt.text = plana;
+            FrigorLeaveScript.MonNumber_txt.text = mapName;
         }
         // This runs last so the potion text replaces the environment text set above.
         PotionDescription();
@@ -259,7 +259,7 @@ public class TataGai_script : BaseUi {
         // The Terr scene has no penalty and returns an empty string.
         if (!UnitySingleton<Switch_script>.Instance.IsTerrScene)
         {
-            string talentc = "<color=red>";
+            string deadNames = "<color=red>";
             List<string> DeleteRisker = new List<string>();
             for (int i = 0; i < UnitySingleton<Switch_script>.Instance.Riskers.Length; i++)
             {
@@ -281,7 +281,7 @@ public class TataGai_script : BaseUi {
                     // ID held by two slots can lose two.
                     UnitySingleton<DataManager>.Instance.userData.armyData[DeleteRisker[rand]]--;//直接从军队里删除
                     UnitySingleton<DataManager>.Instance.userData.expeditionTeam[DeleteRisker[rand]]--;//从远征队删除
-                    talentc += Singleton<CfgController>.Instance.ReadRiskerCfg(DeleteRisker[rand]).Name + ",";
+                    deadNames += Singleton<CfgController>.Instance.ReadRiskerCfg(DeleteRisker[rand]).Name + ",";
                     // Removing the pick stops the same slot being chosen twice.
                     DeleteRisker.RemoveAt(rand);//移除死亡
                 }
@@ -294,11 +294,11 @@ public class TataGai_script : BaseUi {
                     UnitySingleton<DataManager>.Instance.userData.DeathRis.Add(DeleteRisker[i]);
                     UnitySingleton<DataManager>.Instance.userData.armyData[DeleteRisker[i]]--;//直接从军队里删除
                     UnitySingleton<DataManager>.Instance.userData.expeditionTeam[DeleteRisker[i]]--;
-                    talentc += Singleton<CfgController>.Instance.ReadRiskerCfg(DeleteRisker[i]).Name + ",";
+                    deadNames += Singleton<CfgController>.Instance.ReadRiskerCfg(DeleteRisker[i]).Name + ",";
                 }
             }
             // Returns the dead names in red, e.g. "<color=red>A,B,</color>".
-            return talentc += "</color>";
+            return deadNames += "</color>";
         }
         return "";
     }

@@ -14,8 +14,8 @@ public class TrainEneityScript : MonoBehaviour {
         trainUi = GameObject.Find("TrainUi(Clone)").GetComponent<TrainUi>();
     }
 
-    public void InitTrain(string i, int count) {
-        id = i;
+    public void InitTrain(string riskerId, int count) {
+        id = riskerId;
         GameTool.GetTheChildComponent<Text>(gameObject, "NameTxt").text = CfgController.Instance.ReadRiskerCfg(id).Name + " x" + count;
         GetComponent<Button>().onClick.AddListener(() => {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 to 6: alchemy, build, craft, shop and the diamond shop, from the main screen.</summary>
+/// <summary>Alchemy, build, craft, shop and the diamond shop, from the main screen.</summary>
 public class HomeTests : GameTest
 {
     private static string Tips()
