@@ -37,7 +37,7 @@ public class AudioManager : UnitySingleton<AudioManager>
         musicSource.Play();
     }
 
-    public void SetVoliceValue(bool isMusic, float value)
+    public void SetVolumeValue(bool isMusic, float value)
     {
         if (isMusic)
         {

@@ -17,7 +17,7 @@ public class BagWin_script : MonoBehaviour
         ReFiled.onClick.RemoveAllListeners();
         ReFiled.onClick.AddListener(()=> {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             UiManager.Instance.HideSingleUI(E_UIID.InfoUi);
             ClearAllItem(content);
             gameObject.SetActive(false);

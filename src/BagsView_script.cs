@@ -45,7 +45,7 @@ public class BagsView_script : MonoBehaviour
         BtnData_script foundBtn = IsHaveItem(item.Id);
         if (foundBtn != null)
         {
-            int findNum = Switch_script.Instance.FinBaItIndex(foundBtn.item.Id);
+            int findNum = Switch_script.Instance.FindBagItemIndex(foundBtn.item.Id);
             // In display mode an existing button is left unchanged; otherwise one unit is added
             // only while BagRAM is below BagROM.
             if (!IsShow && findNum >= 0)
@@ -121,7 +121,7 @@ public class BagsView_script : MonoBehaviour
     /// </summary>
     public void ItemBtn(BtnData_script btnData)
     {
-        int findNum = Switch_script.Instance.FinBaItIndex(btnData.item.Id);
+        int findNum = Switch_script.Instance.FindBagItemIndex(btnData.item.Id);
         if (findNum != -1)
         {
             // Removing drops the count by one and frees one unit of capacity. SetData then

@@ -26,7 +26,7 @@ public class BtnData_script : MonoBehaviour
         {
             if (bagsView_ != null)
             {
-                int findNum = Switch_script.Instance.FinBaItIndex(bag.Id);
+                int findNum = Switch_script.Instance.FindBagItemIndex(bag.Id);
                 if (findNum != -1)
                 {
                     Switch_script.Instance.BagItemes.RemoveAt(findNum);

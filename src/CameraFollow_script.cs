@@ -78,8 +78,8 @@ public class CameraFollow_script : MonoBehaviour
 
     private void OnGUI()
     {
-        // While IsFrithg is set, for example in a fight or a dialog, input is ignored.
-        if (!UnitySingleton<Switch_script>.Instance.IsFrithg)
+        // While IsFrighting is set, for example in a fight or a dialog, input is ignored.
+        if (!UnitySingleton<Switch_script>.Instance.IsFrighting)
         {
             if (Event.current.type == EventType.MouseDown)
             {
@@ -158,7 +158,7 @@ public class CameraFollow_script : MonoBehaviour
     /// </summary>
     private void DragCamera()
     {
-        if (!UnitySingleton<Switch_script>.Instance.IsFrithg)
+        if (!UnitySingleton<Switch_script>.Instance.IsFrighting)
         {
             MouseStart = MouseEnd;
             MouseEnd = Input.mousePosition;

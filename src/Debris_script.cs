@@ -157,7 +157,7 @@ public class Debris_script : MonoBehaviour
         if (UnityEngine.Random.Range(0, 32) == 0)
         {
             RanMonsterAnim.gameObject.SetActive(true);
-            UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = true;
         }
     }
     /// <summary>

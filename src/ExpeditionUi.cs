@@ -37,7 +37,7 @@ public class ExpeditionUi : BaseUi
     /// <summary>
     /// Only reports whether one more team member fits; it does not change the count.
     /// </summary>
-    public bool addTeamCount()
+    public bool CanAddTeamCount()
     {
         if(teamCount < maxTeamCount)
             return true;
@@ -57,7 +57,7 @@ public class ExpeditionUi : BaseUi
     /// <summary>
     /// Only reports whether one more item fits; it does not change the count.
     /// </summary>
-    public bool addKnapsackCount()
+    public bool CanAddKnapsackCount()
     {
         if(knapsackCount < maxKnapsackCount)
             return true;

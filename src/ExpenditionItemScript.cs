@@ -61,7 +61,7 @@ public class ExpenditionItemScript : MonoBehaviour {
                 int temp = int.Parse(countTxt.text);
                 // A step happens only if the shared knapsack has room and the player owns more
                 // than the count already chosen.
-                if (expedition.addKnapsackCount() && UnitySingleton<DataManager>.Instance.userData.packeageData[itemId] > temp) {
+                if (expedition.CanAddKnapsackCount() && UnitySingleton<DataManager>.Instance.userData.packeageData[itemId] > temp) {
                     temp++;
                     expedition.KnapsackCount = expedition.KnapsackCount + 1;
                 }
@@ -129,7 +129,7 @@ public class ExpenditionItemScript : MonoBehaviour {
         if (trainId == "0") {
             // The two conditions are reported apart: owning too few takes precedence over a full
             // knapsack.
-            if (expedition.addKnapsackCount() && UnitySingleton<DataManager>.Instance.userData.packeageData[itemId] > temp) {
+            if (expedition.CanAddKnapsackCount() && UnitySingleton<DataManager>.Instance.userData.packeageData[itemId] > temp) {
                 temp++;
                 expedition.KnapsackCount = expedition.KnapsackCount + 1;
             } else {
@@ -142,7 +142,7 @@ public class ExpenditionItemScript : MonoBehaviour {
             countTxt.text = temp.ToString();
             SetKnapsackData();
         } else {
-            if (expedition.addTeamCount() && UnitySingleton<DataManager>.Instance.userData.armyData[trainId] > temp) {
+            if (expedition.CanAddTeamCount() && UnitySingleton<DataManager>.Instance.userData.armyData[trainId] > temp) {
                 temp++;
                 expedition.TeamCount = expedition.TeamCount + 1;
             } else {

@@ -57,7 +57,7 @@ public class Field_script : MonoBehaviour
                 if (close == 0)
                 {
                     //传送门节点显示
-                    UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+                    UnitySingleton<Switch_script>.Instance.IsFrighting = true;
                     UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.TataGaiView, true);
                     GameObject.Find("NormalUIRoot/TataGaiView(Clone)").transform.GetComponent<TataGai_script>().ShowSendList();
                 }

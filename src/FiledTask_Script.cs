@@ -30,7 +30,7 @@ public class FiledTask_Script : MonoBehaviour
     public Toggle Effect_tog;
 
     /// <summary>
-    /// When on, music is set to 0.3 and effects to 0.5. When off, both are set to 0. SetVoliceValue
+    /// When on, music is set to 0.3 and effects to 0.5. When off, both are set to 0. SetVolumeValue
     /// takes true for music and false for effects.
     /// </summary>
     void Start()
@@ -39,12 +39,12 @@ public class FiledTask_Script : MonoBehaviour
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
             if (ison == true)
             {
-                UnitySingleton<AudioManager>.Instance.SetVoliceValue(true, 0.3f);
+                UnitySingleton<AudioManager>.Instance.SetVolumeValue(true, 0.3f);
                 Bgm_tog.GetComponentInChildren<Text>().text = "音乐：开";
             }
             else
             {
-                UnitySingleton<AudioManager>.Instance.SetVoliceValue(true, 0);
+                UnitySingleton<AudioManager>.Instance.SetVolumeValue(true, 0);
                 Bgm_tog.GetComponentInChildren<Text>().text = "音乐：关";
             }
         });
@@ -53,12 +53,12 @@ public class FiledTask_Script : MonoBehaviour
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
             if (ison == true)
             {
-                UnitySingleton<AudioManager>.Instance.SetVoliceValue(false, 0.5f);
+                UnitySingleton<AudioManager>.Instance.SetVolumeValue(false, 0.5f);
                 Effect_tog.GetComponentInChildren<Text>().text = "音效：开";
             }
             else
             {
-                UnitySingleton<AudioManager>.Instance.SetVoliceValue(false, 0);
+                UnitySingleton<AudioManager>.Instance.SetVolumeValue(false, 0);
                 Effect_tog.GetComponentInChildren<Text>().text = "音效：关";
             }
         });
@@ -70,7 +70,7 @@ public class FiledTask_Script : MonoBehaviour
     public void ShowTasks()
     {
         // Set while this list is open. The exit button clears it.
-        UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+        UnitySingleton<Switch_script>.Instance.IsFrighting = true;
         gameObject.SetActive(true);
         // The main-story row is always created here. It is destroyed below when no script or event
         // point matches.
@@ -188,7 +188,7 @@ public class FiledTask_Script : MonoBehaviour
             {
                 Destroy(Content.GetChild(i).gameObject);
             }
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             gameObject.SetActive(false);
         });
     }

@@ -123,7 +123,7 @@ public class FiledUI_obj_script : BaseUi
 
         // -1 means item "4" is not in the bag; in that case food, bag load and position are all
         // left unchanged.
-        int driedFishIndex = UnitySingleton<Switch_script>.Instance.FinBaItIndex("4");
+        int driedFishIndex = UnitySingleton<Switch_script>.Instance.FindBagItemIndex("4");
 
         if (driedFishIndex != -1)
         {
@@ -149,7 +149,7 @@ public class FiledUI_obj_script : BaseUi
     /// </summary>
     public void ShowBag()
     {
-        UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+        UnitySingleton<Switch_script>.Instance.IsFrighting = true;
         bagWin_.ShowThis();
         UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
     }

@@ -120,7 +120,7 @@ public class Frighting_script : MonoBehaviour
     /// </summary>
     public void EatFish()
     {
-        int index = Switch_script.Instance.FinBaItIndex("4");
+        int index = Switch_script.Instance.FindBagItemIndex("4");
         if (index != -1 && Switch_script.Instance.BagItemes[index].Amount >= 1)
         {
             AudioManager.Instance.PlayEffectMusic("click");

@@ -290,8 +290,8 @@ public class MapIns_script : MonoBehaviour
         Transform terrUi = GameObject.Find("NormalUIRoot/TerrUI_obj(Clone)").transform;
         GameObject game = InsGame(UnitySingleton<Switch_script>.Instance.ResAccess_img, Vector2.zero, terrUi);
         game.GetComponent<Transform>().localPosition = Vector2.zero;
-        // IsFrithg blocks player movement until either button closes the window and clears it.
-        UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+        // IsFrighting blocks player movement until either button closes the window and clears it.
+        UnitySingleton<Switch_script>.Instance.IsFrighting = true;
 
         game.GetComponent<ResAccess_Script>().SetWindow("领地", "攻略事件点每小时收益固定数量的物品");
         game.GetComponent<ResAccess_Script>().Enter_btn.onClick.RemoveAllListeners();
@@ -299,13 +299,13 @@ public class MapIns_script : MonoBehaviour
         game.GetComponent<ResAccess_Script>().Enter_btn.onClick.AddListener(() =>
         {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             Destroy(game);
         });
         game.GetComponent<ResAccess_Script>().Exit_btn.onClick.AddListener(() =>
         {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             Destroy(game);
         });
 

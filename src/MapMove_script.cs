@@ -98,21 +98,21 @@ public class MapMove_script : MonoBehaviour
         switch (dir)
         {
             case Direction.Up:
-                // Every direction is refused while IsFrithg is set by a dialog, a defeat or a tip
+                // Every direction is refused while IsFrighting is set by a dialog, a defeat or a tip
                 // window.
-                if (Astrict(transform.position.y, Direction.Up) && !UnitySingleton<Switch_script>.Instance.IsFrithg)
+                if (Astrict(transform.position.y, Direction.Up) && !UnitySingleton<Switch_script>.Instance.IsFrighting)
                     Move(Direction.Up);
                 break;
             case Direction.Down:
-                if (Astrict(transform.position.y, Direction.Down) && !UnitySingleton<Switch_script>.Instance.IsFrithg)
+                if (Astrict(transform.position.y, Direction.Down) && !UnitySingleton<Switch_script>.Instance.IsFrighting)
                     Move(Direction.Down);
                 break;
             case Direction.Left:
-                if (Astrict(transform.position.x, Direction.Left) && !UnitySingleton<Switch_script>.Instance.IsFrithg)
+                if (Astrict(transform.position.x, Direction.Left) && !UnitySingleton<Switch_script>.Instance.IsFrighting)
                     Move(Direction.Left);
                 break;
             case Direction.Right:
-                if (Astrict(transform.position.x, Direction.Right) && !UnitySingleton<Switch_script>.Instance.IsFrithg)
+                if (Astrict(transform.position.x, Direction.Right) && !UnitySingleton<Switch_script>.Instance.IsFrighting)
                     Move(Direction.Right);
                 break;
         }
@@ -120,7 +120,7 @@ public class MapMove_script : MonoBehaviour
     /// <summary>
     /// 使用地块消耗少量食物
     /// </summary>
-    void ConDriFis(Vector2 thisPoint)
+    void ConsumeDriedFish(Vector2 thisPoint)
     {
         if (UnitySingleton<Switch_script>.Instance.IsTerrScene)
         {
@@ -129,7 +129,7 @@ public class MapMove_script : MonoBehaviour
 
 
 
-        int fishIndex = UnitySingleton<Switch_script>.Instance.FinBaItIndex("4");
+        int fishIndex = UnitySingleton<Switch_script>.Instance.FindBagItemIndex("4");
         if (fishIndex != -1)
         {
             UnitySingleton<Switch_script>.Instance.BagItemes[fishIndex].Amount -= UnitySingleton<Switch_script>.Instance.FoodConVal;
@@ -139,7 +139,7 @@ public class MapMove_script : MonoBehaviour
             // itself. Having no food item at all kills the player at once.
             if (UnitySingleton<Switch_script>.Instance.BagItemes[fishIndex].Amount <= -5 && thisPoint != RePoint)
             {
-                UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+                UnitySingleton<Switch_script>.Instance.IsFrighting = true;
                 UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.TataGaiView, true);
                 UnitySingleton<Switch_script>.Instance.BagItemes.RemoveAt(fishIndex);
                 GameObject.Find("NormalUIRoot/TataGaiView(Clone)").GetComponent<TataGai_script>().FrightDefeat($"你饿死了。\n");
@@ -147,7 +147,7 @@ public class MapMove_script : MonoBehaviour
         }
         else
         {
-            UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = true;
             UnitySingleton<GameCore.UiManager>.Instance.ShowUI(E_UIID.TataGaiView, true);
             GameObject.Find("NormalUIRoot/TataGaiView(Clone)").GetComponent<TataGai_script>().FrightDefeat($"你饿死了。\n");
         }
@@ -235,7 +235,7 @@ public class MapMove_script : MonoBehaviour
                     transform.DOMoveX(transform.position.x + 1, .1f, false);
                     break;
             }
-            ConDriFis(thisPoint);
+            ConsumeDriedFish(thisPoint);
 
             UnitySingleton<SlideQuests>.Instance.ClearCourier(thisPoint);
 

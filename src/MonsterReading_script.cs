@@ -26,7 +26,7 @@ public class MonsterReading_script : MonoBehaviour
     float BleSpa;
     float OATK;
     float RedATKtime;
-    public bool Reado;
+    public bool Revived;
     bool Frozen; //是否冻结了英雄
     public MonsterCfg My { get; set; }
 
@@ -297,11 +297,11 @@ public class MonsterReading_script : MonoBehaviour
             {
                 case "时光回溯":
                 case "重生":
-                    // Reado lets the revive happen only once, until something outside this class
+                    // Revived lets the revive happen only once, until something outside this class
                     // clears it.
-                    if (HP <= 0 && Reado == false)
+                    if (HP <= 0 && Revived == false)
                     {
-                        Reado = true;
+                        Revived = true;
                         frighting_.onReading = false;
                         Switch_script.Instance.BttleRecords(frighting_.ParentScript.transform, My.Name
                             + "使用了" + skills[i], new Color(0, 0.9f, 1f), TextAnchor.LowerCenter);
@@ -338,12 +338,12 @@ public class MonsterReading_script : MonoBehaviour
                             // present. The target is then picked from risSkillName_s.
                             if (Switch_script.Instance.Riskers[j] == null)
                             {
-                                frighting_.risSkillName_s[Random.Range(0, j)].SetForzen(true, 32f);
+                                frighting_.risSkillName_s[Random.Range(0, j)].SetFrozen(true, 32f);
                                 break;
                             }
                             if (j + 1 == Switch_script.Instance.Riskers.Length)
                             {
-                                frighting_.risSkillName_s[Random.Range(0, j + 1)].SetForzen(true, 32f);
+                                frighting_.risSkillName_s[Random.Range(0, j + 1)].SetFrozen(true, 32f);
                                 break;
                             }
                         }

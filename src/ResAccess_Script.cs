@@ -35,9 +35,9 @@ public class ResAccess_Script : MonoBehaviour
         Exit_btn.onClick.AddListener(() =>
         {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
-            // Clears IsFrithg so field input, such as camera drag and clicks, works again after
+            // Clears IsFrighting so field input, such as camera drag and clicks, works again after
             // cancelling.
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             gameObject.SetActive(false);
         });
         Enter_btn.onClick.RemoveAllListeners();
@@ -54,7 +54,7 @@ public class ResAccess_Script : MonoBehaviour
                 else
                 {
                     UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("没有" + Singleton<CfgController>.Instance.ReadItemCfg(id).Name + "无法进入");
-                    UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+                    UnitySingleton<Switch_script>.Instance.IsFrighting = false;
                     gameObject.SetActive(false);
                 }
             }
@@ -63,7 +63,7 @@ public class ResAccess_Script : MonoBehaviour
                 // Creates a zero entry so later lookups of this id do not throw.
                 UnitySingleton<DataManager>.Instance.userData.packeageData.Add(id, 0);
                 UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("没有" + Singleton<CfgController>.Instance.ReadItemCfg(id).Name + "无法进入");
-                UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+                UnitySingleton<Switch_script>.Instance.IsFrighting = false;
                 gameObject.SetActive(false);
             }
         });

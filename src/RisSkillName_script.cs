@@ -78,7 +78,7 @@ public class RisSkillName_script : MonoBehaviour
         // Refilling the slider and clearing the freeze here means the next battle starts on a full
         // cooldown.
         SkillName_slider.value = SkillName_slider.maxValue;
-        SetForzen(false,0);
+        SetFrozen(false,0);
     }
 
 
@@ -180,7 +180,7 @@ public class RisSkillName_script : MonoBehaviour
         SkillName_slider.value = (float)My.CD;
     }
 
-    public void SetForzen(bool on,float timer)
+    public void SetFrozen(bool on,float timer)
     {
         IsFrozen = on;
         // The freeze length sets both the frozen slider's max and its countdown.

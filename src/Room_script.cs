@@ -134,7 +134,7 @@ public class Room_script : MonoBehaviour
         tataGai.SetClimate(eventPoint.PointText, eventPoint.PointName, MonIDindex.ToString());
         tataGai.SetFrighting(MonsterID, this);
         // The flag is raised after the view is filled; Plunder and ResAccess raise it too.
-        Switch_script.Instance.IsFrithg = true;
+        Switch_script.Instance.IsFrighting = true;
     }
     /// <summary>
     /// Marks this node passed if the save for the current map holds its key; the terrain scene
@@ -194,7 +194,7 @@ public class Room_script : MonoBehaviour
         }
         else
         {
-            Switch_script.Instance.IsFrithg = true;
+            Switch_script.Instance.IsFrighting = true;
             UiManager.Instance.ShowUI(E_UIID.TataGaiView, true);
             TataGai_script tataGai = GameObject.Find("NormalUIRoot").transform.Find("TataGaiView(Clone)").GetComponent<TataGai_script>();
             // The nested call returns at once because IsPlunder is true, so the recursion is one
@@ -318,7 +318,7 @@ public class Room_script : MonoBehaviour
     /// </summary>
     private void ResAccess()    //设置拦截
     {
-        Switch_script.Instance.IsFrithg = true;
+        Switch_script.Instance.IsFrighting = true;
         FiledUI_obj_script filedUI_Obj = GameObject.Find("NormalUIRoot").transform.Find("FiledUI_obj(Clone)").GetComponent<FiledUI_obj_script>();
         if (eventPoint.RestrictionItem.Trim() != "")
         {

@@ -26,7 +26,7 @@ public class SendList_script : MonoBehaviour
     public void ExitClick()
     {
         ParentScript.CloseAnReset();
-        UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+        UnitySingleton<Switch_script>.Instance.IsFrighting = false;
         CloseItem(Content_tra);
     }
 

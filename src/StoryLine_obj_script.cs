@@ -47,7 +47,7 @@ public class StoryLine_obj_script : BaseUi
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
             // Accepting records the quest by ID, queues a confirmation tip with the quest name and
             // closes the panel. The tip text reads "Accepted <name> quest".
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             UnitySingleton<SlideQuests>.Instance.SetTasks(Task.ID);
             UnitySingleton<TipsTextManager>.Instance.TipsText.Enqueue("已接受 " + Task.Name + " 任务");
             GameCore.UiManager.Instance.HideSingleUI(E_UIID.StoryLine_obj);
@@ -56,7 +56,7 @@ public class StoryLine_obj_script : BaseUi
         Exit_btn.onClick.AddListener(() =>
         {
             UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
-            UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = false;
             GameCore.UiManager.Instance.HideSingleUI(E_UIID.StoryLine_obj);
         });
     }
@@ -77,7 +77,7 @@ public class StoryLine_obj_script : BaseUi
     /// </summary>
     void OnDisable()
     {
-        UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+        UnitySingleton<Switch_script>.Instance.IsFrighting = false;
         for (int i = 0; i < transform.childCount; i++)
         {
 
@@ -96,9 +96,9 @@ public class StoryLine_obj_script : BaseUi
         // step. It is also suppressed while IsTerrScene is set.
         if (UnitySingleton<DataManager>.Instance.userData.Chapter == chapter && UnitySingleton<DataManager>.Instance.userData.Section == section && !UnitySingleton<Switch_script>.Instance.IsTerrScene)
         {
-            // IsFrithg stays true while a story or quest page is open; every close path (Get,
+            // IsFrighting stays true while a story or quest page is open; every close path (Get,
             // Exit, OnDisable) clears it again.
-            UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = true;
             Script_img.SetActive(true);
             switch (chapter)
             {
@@ -156,7 +156,7 @@ public class StoryLine_obj_script : BaseUi
         }
         else
         {
-            UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = true;
             SlideQuests_img.SetActive(true);
             // Task is cached in a field because the Get button's handler reads Task.ID and
             // Task.Name later. Pressing Get before any quest page has been opened would

@@ -19,7 +19,7 @@ public class Switch_script : UnitySingleton<Switch_script>
     public GameObject Bttle_obj;
     public bool IsSaveMap{get;set;}
     public bool IsSavePoint{get;set;}
-    public bool IsFrithg { get; set; }
+    public bool IsFrighting { get; set; }
     public int  FilBeyondval{get;set;}
     public float  BagRAM { get; set; }
     public int BagROM { get; set; }
@@ -53,9 +53,9 @@ public class Switch_script : UnitySingleton<Switch_script>
     {
         if (SceneManager.GetActiveScene().name == "StartScene")
         {
-            if (IsFrithg)
+            if (IsFrighting)
             {
-                IsFrithg = false;
+                IsFrighting = false;
                 return;
             }
         }
@@ -138,7 +138,7 @@ public class Switch_script : UnitySingleton<Switch_script>
     /// </summary>
     /// <param name="id"></param>
     /// <returns></returns>
-    public int FinBaItIndex(string id)
+    public int FindBagItemIndex(string id)
     {
         for (int i = 0; i < BagItemes.Count; i++)
         {
@@ -160,7 +160,7 @@ public class Switch_script : UnitySingleton<Switch_script>
         {
             // Item ids run from "1" to the item config count; zero counts and ids already in the
             // bag are skipped, so each id appears at most once.
-            if (DataManager.Instance.userData.expeditionKnapsack.ContainsKey(i.ToString()) && DataManager.Instance.userData.expeditionKnapsack[i.ToString()] != 0 && FinBaItIndex( i.ToString()) == -1)
+            if (DataManager.Instance.userData.expeditionKnapsack.ContainsKey(i.ToString()) && DataManager.Instance.userData.expeditionKnapsack[i.ToString()] != 0 && FindBagItemIndex( i.ToString()) == -1)
             {
                 this.SetBagItem(i.ToString(), DataManager.Instance.userData.expeditionKnapsack[i.ToString()]);
             }

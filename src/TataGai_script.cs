@@ -90,13 +90,13 @@ public class TataGai_script : BaseUi {
         FrigorLeave.SetActive(true);
         SendList.gameObject.SetActive(false);
         FrightingScript.onReading = true;
-        UnitySingleton<Switch_script>.Instance.IsFrithg = false;
+        UnitySingleton<Switch_script>.Instance.IsFrighting = false;
         FrightingScript.AllHP = 0;
         FallingViewScript.ClearItem(true);
         BagsViewScript.ClearItem();
         FrightingScript.MFDItem = new BagItem[0];
         FrightingScript.monsterReading_.ClearExceStates();
-        FrightingScript.monsterReading_.Reado = false;
+        FrightingScript.monsterReading_.Revived = false;
         FrightingScript.DeaATK = FrightingScript.DeaDEF = 0;
         FrightingScript.RiskerObjScript.ClearExceStates();
         FrightingScript.MonAnima.SetFloat("Status", 0);
@@ -155,11 +155,11 @@ public class TataGai_script : BaseUi {
         }
         else
         {
-            // IsFrithg is set after CloseAnReset, which clears it, so it stays true into the
+            // IsFrighting is set after CloseAnReset, which clears it, so it stays true into the
             // StartScene load.
             UnitySingleton<Switch_script>.Instance.GoHome(true);
             CloseAnReset();
-            UnitySingleton<Switch_script>.Instance.IsFrithg = true;
+            UnitySingleton<Switch_script>.Instance.IsFrighting = true;
             Singleton<SceneController>.Instance.LoadSceneAsync("StartScene");
         }
     }

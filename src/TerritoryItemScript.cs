@@ -46,7 +46,7 @@ public class TerritoryItemScript : MonoBehaviour {
     private void Add() {
         UnitySingleton<AudioManager>.Instance.PlayEffectMusic("click");
         int temp = int.Parse(countTxt.text);
-        if (territory.addTeamCount() && UnitySingleton<DataManager>.Instance.userData.armyData[trainId] > temp) {
+        if (territory.CanAddTeamCount() && UnitySingleton<DataManager>.Instance.userData.armyData[trainId] > temp) {
             temp++;
             territory.TeamCount = territory.TeamCount + 1;
         } else {

@@ -32,7 +32,7 @@ public class TerritoryUi : BaseUi
         }
     }
 
-    public bool addTeamCount()
+    public bool CanAddTeamCount()
     {
         // True while there is still room for one more member.
         if (teamCount >= maxTeamCount)

@@ -86,7 +86,7 @@ public class BattleTests : GameTest
         Assert.Equal(4, Switch_script.Instance.BagRAM);
         Host.Click("WinResult/ReFiled_btn");
         Assert.Null(Host.Find("TataGaiView(Clone)"));
-        Assert.False(Switch_script.Instance.IsFrithg);
+        Assert.False(Switch_script.Instance.IsFrighting);
         Assert.False(File.Exists(Path.Combine(DataPath, "UserPointData.json")));
     }
 

@@ -140,7 +140,7 @@ public class FieldTests : GameTest
         StartAndSetOut(3);
         Random.InitState(35);
         Move(KeyCode.S);
-        Assert.True(Switch_script.Instance.IsFrithg);
+        Assert.True(Switch_script.Instance.IsFrighting);
         Host.Wait(1);
         Assert.NotNull(Host.Find("TataGaiView(Clone)/Frighting/Monster/MonsterName_txt"));
         Assert.Null(Host.Find("RanMonsterAnim"));

@@ -178,7 +178,7 @@ public class StoryTests : GameTest
         Assert.Null(Host.Find(Field + "ResAccess"));
         Assert.Null(Host.Find("TataGaiView(Clone)"));
         Assert.Contains("没有火把无法进入", Host.Show("TipsUi(Clone)"));
-        Assert.False(Switch_script.Instance.IsFrithg);
+        Assert.False(Switch_script.Instance.IsFrighting);
 
         User.packeageData["31"] = 1;
         PlaceAt(-1.5f, 1);
